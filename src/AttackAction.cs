@@ -93,7 +93,7 @@ public class AttackAction : FSMAction
 			}
 		}
 			
-		if (m_Vehice.bulletType == Bullet.Type.SingleMortar || m_Vehice.bulletType == Bullet.Type.Missile)
+		if (m_Vehice.bulletType == Bullet.Type.Cannon || m_Vehice.bulletType == Bullet.Type.Missile)
 		{
 			if (m_Vehice.ReadyAttack())
 			{

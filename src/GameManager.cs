@@ -254,9 +254,7 @@ public class GameManager : Singleton<GameManager>
 		
         if (!Mathf.Approximately(inputSign, 0.0f))
         {
-            // Acceleration is added per frame and Time.deltaTime is added, not multiplied, so
-            // speed gain depends on frame rate.
-            m_Speed = Mathf.Clamp(m_Speed + inputSign * acceleration + Time.deltaTime, -maxSpeed, maxSpeed);
+            m_Speed = Mathf.Clamp(m_Speed + inputSign * acceleration * Time.deltaTime, -maxSpeed, maxSpeed);
         }
         else if (!Mathf.Approximately(m_Speed, 0))
         {
@@ -653,8 +651,7 @@ public class GameManager : Singleton<GameManager>
 
             //Spawn coin
             var startX = m_StartX + UnityEngine.Random.Range(30, 80);
-            // Always places 5 coins; numCoins is not read here.
-            for(int i=0;i<5;i++){
+            for(int i=0;i<m_Game.numCoins;i++){
                 float x = startX + i * m_Game.coinSpacing;
                 float y = TerrainManager.GetTerrainHeight(x) + 1.0f;
 				

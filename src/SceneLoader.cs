@@ -25,6 +25,11 @@ public class SceneLoader : MonoBehaviour
         gameObject.SetActive(true);
         if (fadeImage != null)
         {
+            LeanTween.value(fadeImage.gameObject, SetFadeAlpha, 0, 1, time).setIgnoreTimeScale(true).setOnComplete(() =>
+            {
+                if (onCompleted != null)
+                    onCompleted();
+            });
         }
     }
 
@@ -32,7 +37,20 @@ public class SceneLoader : MonoBehaviour
     {
         if (fadeImage != null)
         {
+            LeanTween.value(fadeImage.gameObject, SetFadeAlpha, 1, 0, FADE_DURATION).setIgnoreTimeScale(true).setOnComplete(() =>
+            {
+                if (onCompleted != null)
+                    onCompleted();
+                gameObject.SetActive(false);
+            });
         }
+    }
+
+    void SetFadeAlpha(float alpha)
+    {
+        Color color = fadeImage.color;
+        color.a = alpha;
+        fadeImage.color = color;
     }
 
     public void PopupFade(Action onCompleted)

@@ -311,8 +311,8 @@ public class Vehicle : MonoBehaviour
             }
             else
             {
-                // Non-player shots shake half as hard, with zero duration.
-                Singleton<CameraManager>.Instance.Shake(horizontalDir, Singleton<CameraManager>.Instance.cameraShootShake * 0.5f, shakeDuration: 0);
+                // Non-player shots shake half as hard, with no recoil.
+                Singleton<CameraManager>.Instance.Shake(horizontalDir, Singleton<CameraManager>.Instance.cameraShootShake * 0.5f, recoilScale: 0);
 
             }
         }
@@ -657,7 +657,7 @@ public class Vehicle : MonoBehaviour
 
             m_Current = new WaitForEndOfFrame();
 
-            m_AudioSource.Stop();
+            if (m_AudioSource != null) m_AudioSource.Stop();
             return false;
         }
 
@@ -743,7 +743,7 @@ public class Vehicle : MonoBehaviour
             }
 
             m_Vehicle.fxFlammer.gameObject.SetActive(false);
-            m_AudioSource.Stop();
+            if (m_AudioSource != null) m_AudioSource.Stop();
             return false;
         }
 

@@ -6,16 +6,28 @@ namespace ScreenMgr
     public class Popup : BaseScreen
     {
         [SerializeField] Text textMessage;
+        [SerializeField] Text textTitle;
+        [SerializeField] Text textButton;
         public string Message;
+        public string Title;
+        public string ButtonText;
 
         /// <summary>
-        /// Message is copied only when shown, and the text field is optional.
+        /// The texts are copied only when shown, and the text fields are optional.
         /// </summary>
         public override void OnShow()
         {
             if(textMessage != null)
             {
                 textMessage.text = Message;
+            }
+            if(textTitle != null)
+            {
+                textTitle.text = Title;
+            }
+            if(textButton != null)
+            {
+                textButton.text = ButtonText;
             }
         }
 
