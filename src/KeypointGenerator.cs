@@ -56,10 +56,13 @@ public class KeypointGenerator
 		return m_LastGeneratedIndex;
 	}
 
+	/// <summary>
+	/// Adds copies, so a sequence inserted again does not move the keypoints already queued.
+	/// </summary>
 	public int Add (ref List<Keypoint> pointsToAdd)
 	{
 		for (int i = 0; i < pointsToAdd.Count; i++) {
-			Add (pointsToAdd [i]);
+			Add (pointsToAdd [i].Clone ());
 		}
 		return m_LastGeneratedIndex;
 	}

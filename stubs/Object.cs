@@ -69,6 +69,17 @@ namespace UnityEngine
                 go.transform.root.gameObject.m_DontDestroy = true;
         }
 
+        /// <summary>Every live, enabled T in the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (var go in World.LiveObjects())
+                foreach (var c in go.GetComponents<T>())
+                    if (!(c is Behaviour b) || b.enabled)
+                        list.Add(c);
+            return list.ToArray();
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (var go in World.LiveObjects())
