@@ -112,6 +112,7 @@ namespace UnityEngine
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
             World.s_Roots.Add(this);
+            World.s_Version++;
             foreach (var t in components)
                 AddComponent(t);
         }
@@ -145,6 +146,7 @@ namespace UnityEngine
         {
             m_IsAsset = true;
             World.s_Roots.Remove(this);
+            World.s_Version++;
             return this;
         }
 
@@ -173,6 +175,7 @@ namespace UnityEngine
                 rect.TakeOver(m_Transform);
                 m_Components[0] = rect;
                 m_Transform = rect;
+                World.s_Version++;
                 return rect;
             }
 
@@ -180,6 +183,7 @@ namespace UnityEngine
             c.m_GameObject = this;
             Serializer.FillDefaults(c);
             m_Components.Add(c);
+            World.s_Version++;
             if (IsLive && c is MonoBehaviour mb)
                 World.Activate(mb);
             return c;
@@ -391,6 +395,7 @@ namespace UnityEngine
                 var cc = (Component)Activator.CreateInstance(sc.GetType());
                 cc.m_GameObject = copy;
                 copy.m_Components.Add(cc);
+                World.s_Version++;
                 map[sc] = cc;
             }
             foreach (var child in source.transform.m_Children)

@@ -115,7 +115,38 @@ namespace UnityEngine
             }
         }
 
-        internal abstract ColliderShape GetShape();
+        ColliderShape m_Shape;
+        int m_ShapeStamp = -1;
+        Vector3 m_ShapePosition;
+        Quaternion m_ShapeRotation;
+        Vector3 m_ShapeScale;
+
+        /// <summary>The outline in world space, made again when the transform or the shape changes.</summary>
+        internal ColliderShape GetShape()
+        {
+            if (m_Shape != null && m_ShapeStamp == Transform.s_Changes)
+                return m_Shape;
+            m_ShapeStamp = Transform.s_Changes;
+            var t = transform;
+            var position = t.position;
+            var rotation = t.rotation;
+            var scale = t.lossyScale;
+            if (m_Shape == null || m_ShapePosition != position || m_ShapeRotation != rotation || m_ShapeScale != scale)
+            {
+                m_Shape = BuildShape(t);
+                m_ShapePosition = position;
+                m_ShapeRotation = rotation;
+                m_ShapeScale = scale;
+            }
+            return m_Shape;
+        }
+
+        internal void ShapeChanged()
+        {
+            m_Shape = null;
+        }
+
+        internal abstract ColliderShape BuildShape(Transform t);
 
         internal float Bottom()
         {
@@ -136,7 +167,10 @@ namespace UnityEngine
             hit = default(RaycastHit2D);
             float d;
             Vector2 normal;
-            if (!GetShape().Raycast(origin, direction, distance, out d, out normal))
+            var shape = GetShape();
+            if (!float.IsInfinity(distance) && !shape.BoxMeets(origin, origin + direction * distance, 0.001f))
+                return false;
+            if (!shape.Raycast(origin, direction, distance, out d, out normal))
                 return false;
             hit = new RaycastHit2D(this, origin + direction * d, normal, d);
             return true;
@@ -146,10 +180,6 @@ namespace UnityEngine
     public class EdgeCollider2D : Collider2D
     {
         [SerializeField] Vector2[] m_Points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
-        ColliderShape m_Shape;
-        Vector3 m_ShapePosition;
-        Quaternion m_ShapeRotation;
-        Vector3 m_ShapeScale;
 
         /// <summary>The points in the object's local space.</summary>
         public Vector2[] points
@@ -158,35 +188,36 @@ namespace UnityEngine
             set
             {
                 m_Points = (Vector2[])value.Clone();
-                m_Shape = null;
+                ShapeChanged();
             }
         }
 
-        internal override ColliderShape GetShape()
+        internal override ColliderShape BuildShape(Transform t)
         {
-            var t = transform;
-            if (m_Shape == null || m_ShapePosition != t.position || m_ShapeRotation != t.rotation || m_ShapeScale != t.lossyScale)
-            {
-                var world = new Vector2[m_Points.Length];
-                for (int i = 0; i < world.Length; i++)
-                    world[i] = t.TransformPoint(m_Points[i] + offset);
-                m_Shape = new ColliderShape(world, false);
-                m_ShapePosition = t.position;
-                m_ShapeRotation = t.rotation;
-                m_ShapeScale = t.lossyScale;
-            }
-            return m_Shape;
+            var world = new Vector2[m_Points.Length];
+            for (int i = 0; i < world.Length; i++)
+                world[i] = t.TransformPoint(m_Points[i] + offset);
+            return new ColliderShape(world, false);
         }
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        [SerializeField] Vector2 m_Size = Vector2.one;
 
-        internal override ColliderShape GetShape()
+        public Vector2 size
         {
-            var t = transform;
-            var h = size * 0.5f;
+            get { return m_Size; }
+            set
+            {
+                m_Size = value;
+                ShapeChanged();
+            }
+        }
+
+        internal override ColliderShape BuildShape(Transform t)
+        {
+            var h = m_Size * 0.5f;
             return new ColliderShape(new Vector2[]
             {
                 t.TransformPoint(offset + new Vector2(-h.x, -h.y)),
@@ -199,12 +230,22 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius = 0.5f;
+        [SerializeField] float m_Radius = 0.5f;
 
-        internal override ColliderShape GetShape()
+        public float radius
         {
-            var s = transform.lossyScale;
-            return new ColliderShape(transform.TransformPoint(offset), radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)));
+            get { return m_Radius; }
+            set
+            {
+                m_Radius = value;
+                ShapeChanged();
+            }
+        }
+
+        internal override ColliderShape BuildShape(Transform t)
+        {
+            var s = t.lossyScale;
+            return new ColliderShape(t.TransformPoint(offset), m_Radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)));
         }
     }
 
@@ -291,14 +332,23 @@ namespace UnityEngine
 
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignore[layer1, layer2]; }
 
+        static int s_CollidersVersion = -1;
+        static List<Collider2D> s_Colliders;
+
+        /// <summary>The live, enabled colliders; the list is not changed once handed out.</summary>
         internal static List<Collider2D> Colliders()
         {
-            var list = new List<Collider2D>();
-            foreach (var go in World.LiveObjects())
-                foreach (var c in go.m_Components)
-                    if (c is Collider2D col && col.enabled)
-                        list.Add(col);
-            return list;
+            if (s_CollidersVersion != World.s_Version)
+            {
+                var list = new List<Collider2D>();
+                foreach (var go in World.LiveObjects())
+                    foreach (var c in go.m_Components)
+                        if (c is Collider2D col && col.enabled)
+                            list.Add(col);
+                s_Colliders = list;
+                s_CollidersVersion = World.s_Version;
+            }
+            return s_Colliders;
         }
 
         static List<RaycastHit2D> Cast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -347,7 +397,7 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.gameObject.layer)) == 0)
                     continue;
                 var shape = c.GetShape();
-                if (!shape.NearSegment(origin, end, radius))
+                if (!shape.BoxMeets(origin, end, radius) || !shape.NearSegment(origin, end, radius))
                     continue;
                 float step = Math.Max(radius * 0.5f, 0.05f);
                 for (float d = 0; d <= distance + step * 0.5f; d += step)
@@ -402,6 +452,10 @@ namespace UnityEngine
                     if (s_Ignore[trigger.gameObject.layer, other.gameObject.layer])
                         continue;
                     var otherShape = other.GetShape();
+                    Vector2 min, max;
+                    shape.Box(out min, out max);
+                    if (!otherShape.BoxMeets(min, max, 0) && !(moved && otherShape.BoxMeets(last, center, 0)))
+                        continue;
                     bool overlap = shape.Overlaps(otherShape);
                     if (!overlap && moved)
                     {
@@ -502,18 +556,38 @@ namespace UnityEngine
             b = m_Points[(i + 1) % m_Points.Length];
         }
 
+        Vector2 m_Min, m_Max;
+        bool m_HasBox;
+
         internal void Box(out Vector2 min, out Vector2 max)
         {
-            if (IsCircle)
+            if (!m_HasBox)
             {
-                min = m_Center - Vector2.one * m_Radius;
-                max = m_Center + Vector2.one * m_Radius;
-                return;
+                m_HasBox = true;
+                if (IsCircle)
+                {
+                    m_Min = m_Center - Vector2.one * m_Radius;
+                    m_Max = m_Center + Vector2.one * m_Radius;
+                }
+                else
+                {
+                    m_Min = new Vector2(float.MaxValue, float.MaxValue);
+                    m_Max = new Vector2(float.MinValue, float.MinValue);
+                    foreach (var p in m_Points)
+                        Grow(ref m_Min, ref m_Max, p);
+                }
             }
-            min = new Vector2(float.MaxValue, float.MaxValue);
-            max = new Vector2(float.MinValue, float.MinValue);
-            foreach (var p in m_Points)
-                Grow(ref min, ref max, p);
+            min = m_Min;
+            max = m_Max;
+        }
+
+        /// <summary>Whether the box of a and b, grown by margin, meets this shape's box.</summary>
+        internal bool BoxMeets(Vector2 a, Vector2 b, float margin)
+        {
+            Vector2 min, max;
+            Box(out min, out max);
+            return !(Math.Max(a.x, b.x) + margin < min.x || Math.Min(a.x, b.x) - margin > max.x
+                || Math.Max(a.y, b.y) + margin < min.y || Math.Min(a.y, b.y) - margin > max.y);
         }
 
         /// <summary>The segments whose chunk box, grown by margin, meets the box of a and b.</summary>

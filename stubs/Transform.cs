@@ -15,9 +15,30 @@ namespace UnityEngine
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
-        internal Vector3 m_LocalPosition;
-        internal Quaternion m_LocalRotation = Quaternion.identity;
-        internal Vector3 m_LocalScale = Vector3.one;
+        Vector3 m_LocalPositionValue;
+        Quaternion m_LocalRotationValue = Quaternion.identity;
+        Vector3 m_LocalScaleValue = Vector3.one;
+
+        /// <summary>Bumped by every move, so that cached world shapes know when to look again.</summary>
+        internal static int s_Changes;
+
+        internal Vector3 m_LocalPosition
+        {
+            get { return m_LocalPositionValue; }
+            set { m_LocalPositionValue = value; s_Changes++; }
+        }
+
+        internal Quaternion m_LocalRotation
+        {
+            get { return m_LocalRotationValue; }
+            set { m_LocalRotationValue = value; s_Changes++; }
+        }
+
+        internal Vector3 m_LocalScale
+        {
+            get { return m_LocalScaleValue; }
+            set { m_LocalScaleValue = value; s_Changes++; }
+        }
 
         internal void TakeOver(Transform old)
         {
@@ -61,6 +82,7 @@ namespace UnityEngine
             else
                 World.s_Roots.Remove(gameObject);
             m_Parent = newParent;
+            s_Changes++;
             if (newParent != null)
                 newParent.m_Children.Add(this);
             else

@@ -20,6 +20,7 @@ namespace UnityEngine
                 if (m_Enabled == value)
                     return;
                 m_Enabled = value;
+                World.s_Version++;
                 if (this is MonoBehaviour mb && gameObject.IsLive)
                 {
                     if (value)
@@ -252,12 +253,25 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 
-        internal static IEnumerable<GameObject> LiveObjects()
+        /// <summary>Bumped by every change to what is live, so the lists below are made again only then.</summary>
+        internal static int s_Version;
+        static int s_LiveVersion = -1;
+        static List<GameObject> s_Live;
+        static int s_BehavioursVersion = -1;
+        static List<MonoBehaviour> s_Behaviours;
+
+        /// <summary>The live objects, parents before children; the list is not changed once handed out.</summary>
+        internal static List<GameObject> LiveObjects()
         {
-            var result = new List<GameObject>();
-            foreach (var root in s_Roots.ToArray())
-                CollectLive(root, result);
-            return result;
+            if (s_LiveVersion != s_Version)
+            {
+                var result = new List<GameObject>();
+                foreach (var root in s_Roots.ToArray())
+                    CollectLive(root, result);
+                s_Live = result;
+                s_LiveVersion = s_Version;
+            }
+            return s_Live;
         }
 
         static void CollectLive(GameObject go, List<GameObject> result)
@@ -291,6 +305,7 @@ namespace UnityEngine
         /// <summary>Sends Awake/OnEnable or OnDisable to the objects whose live state changed.</summary>
         internal static void ApplyLiveChange(GameObject go, HashSet<GameObject> before)
         {
+            s_Version++;
             var all = new List<GameObject>();
             Subtree(go, all);
             foreach (var g in all)
@@ -380,12 +395,17 @@ namespace UnityEngine
 
         static List<MonoBehaviour> LiveBehaviours()
         {
-            var list = new List<MonoBehaviour>();
-            foreach (var go in LiveObjects())
-                foreach (var c in go.m_Components)
-                    if (c is MonoBehaviour mb && mb.m_Enabled && !mb.m_Destroyed)
-                        list.Add(mb);
-            return list;
+            if (s_BehavioursVersion != s_Version)
+            {
+                var list = new List<MonoBehaviour>();
+                foreach (var go in LiveObjects())
+                    foreach (var c in go.m_Components)
+                        if (c is MonoBehaviour mb && mb.m_Enabled && !mb.m_Destroyed)
+                            list.Add(mb);
+                s_Behaviours = list;
+                s_BehavioursVersion = s_Version;
+            }
+            return s_Behaviours;
         }
 
         internal static void CallStarts()
@@ -433,6 +453,7 @@ namespace UnityEngine
         {
             if (obj.m_Destroyed)
                 return;
+            s_Version++;
             if (obj is GameObject go)
             {
                 var all = new List<GameObject>();
