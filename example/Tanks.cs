@@ -45,15 +45,17 @@ public static partial class Scenes
             vehicle.wheelJoints[i] = joint;
         }
 
-        var turretSprite = SpriteGo("turret", go.transform, new Vector3(0, 0.6f, 0), 1, 0.5f);
+        var turretSprite = SpriteGo("turret", go.transform, new Vector3(0, 0.4f, 0), 1, 0.5f);
         vehicle.turret = turretSprite.gameObject.AddComponent<Rigidbody2D>();
         vehicle.turret.simulated = false;
         var turretCollider = turretSprite.gameObject.AddComponent<BoxCollider2D>();
         turretCollider.size = new Vector2(1, 0.5f);
         turretCollider.enabled = false;
         vehicle.cannon = Go("cannon", turretSprite.transform).transform;
-        vehicle.cannon.localPosition = new Vector3(0.5f * dir, 0.1f, 0);
-        vehicle.cannon.localRotation = Quaternion.Euler(0, 0, 15 * dir);
+        vehicle.cannon.localPosition = new Vector3(0.5f * dir, 0, 0);
+        // Shells leave at 15 degrees up; the machine gun and the flame fire straight ahead.
+        bool directFire = weapon == Bullet.Type.SmallBullet || weapon == Bullet.Type.Flame;
+        vehicle.cannon.localRotation = Quaternion.Euler(0, 0, directFire ? 0 : 15 * dir);
         vehicle.bulletPos = Go("bulletPos", vehicle.cannon).transform;
         vehicle.bulletPos.localPosition = new Vector3(1.5f * dir, 0, 0);
         vehicle.character = Go("character", go.transform).AddComponent<Rigidbody2D>();

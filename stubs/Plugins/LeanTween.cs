@@ -78,7 +78,7 @@ public class LTDescr
     /// <summary>Advances the tween; true once it has finished.</summary>
     internal bool Tick()
     {
-        if (m_Target != null && !m_Target)
+        if (!ReferenceEquals(m_Target, null) && !m_Target)
             return true;
         float dt = m_IgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
         if (m_Delay > 0)
@@ -126,8 +126,18 @@ public static class LeanTween
     static void Update()
     {
         foreach (var tween in s_Tweens.ToArray())
-            if (tween.Tick())
-                s_Tweens.Remove(tween);
+        {
+            try
+            {
+                if (!tween.Tick())
+                    continue;
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+            s_Tweens.Remove(tween);
+        }
     }
 
     public static LTDescr moveY(RectTransform rectTrans, float to, float time)
