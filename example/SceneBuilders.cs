@@ -196,6 +196,7 @@ public static partial class Scenes
         game.prefabBoss = new GameObject[BossWeapons.Length];
         for (int i = 0; i < BossWeapons.Length; i++)
             game.prefabBoss[i] = Tank("" + (VehicleType)(30 + i), BossWeapons[i], (VehicleType)(30 + i), true);
+        game.numCoins = 8;
         game.maps = maps;
         game.rock = rock;
         game.fxRevive = fxRevive;

@@ -51,7 +51,9 @@ public class GameTests : SceneTest
         float x = Player.transform.position.x;
 
         Do("press", "btnRight");
-        Wait(2);
+        Wait(0.5f);
+        Assert.InRange(Player.wheelJoints[0].motor.motorSpeed, -Player.Acceleration * 0.55f, -Player.Acceleration * 0.45f);
+        Wait(1.5f);
         Assert.True(Player.wheelJoints[0].motor.motorSpeed < -300);
         Assert.True(Player.transform.position.x > x + 3);
 
@@ -96,6 +98,7 @@ public class GameTests : SceneTest
         var enemies = AliveEnemies();
         Assert.Equal(10, Game.NumEnemyAtLevel);
         Assert.Equal(10, enemies.Length);
+        Assert.Equal(8, Spawned("Coin").Count(c => c.gameObject.activeSelf));
         foreach (var e in enemies)
         {
             Assert.True(e.transform.position.x > Player.transform.position.x + 30);
@@ -108,6 +111,21 @@ public class GameTests : SceneTest
         Wait(10);
         Assert.True(first.transform.position.x < x - 0.5f);
         Assert.True(Player.hp < Player.hpMax);
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void EnemiesFireEachWeaponKindAtThePlayer(int enemyIndex)
+    {
+        StartMatch();
+        Wait(1);
+        var enemy = SpawnEnemy(Game.prefabEnemys[enemyIndex], 14);
+        Wait(10);
+
+        Assert.True(Player.hp < Player.hpMax, enemy.bulletType + " did not hurt");
     }
 
     [Fact]
@@ -143,6 +161,7 @@ public class GameTests : SceneTest
     {
         StartMatch();
         Wait(1);
+        var firstWave = AliveEnemies();
         Program.Run(new[] { "key", "B" });
         Wait(0.1f);
         Program.Run(new[] { "key" });
@@ -163,7 +182,8 @@ public class GameTests : SceneTest
         Assert.True(IsActive("txtStageClear"));
         Wait(3);
         Assert.Equal(12, Game.NumEnemyAtLevel);
-        Assert.True(AliveEnemies().Max(e => e.hpMax) > 90);
+        var data = Singleton<DataManager>.Instance;
+        Assert.All(AliveEnemies().Except(firstWave), e => Assert.True(e.hpMax == data.GetEnemyTankData(e.type, 1).health && e.hpMax > data.GetEnemyTankData(e.type, 0).health));
     }
 
     [Fact]
@@ -388,10 +408,14 @@ public class GameTests : SceneTest
         Profile.MusicOn = false;
         Profile.Save();
         Load("Game");
-        Do("press", "btnShoot");
-        Wait(3);
+        var log = Log(() =>
+        {
+            Do("press", "btnShoot");
+            Wait(4);
+        });
         sources = Singleton<SoundManager>.Instance.GetComponentsInChildren<AudioSource>();
         Assert.DoesNotContain(sources, s => s.isPlaying);
+        Assert.DoesNotContain("Exception", log);
     }
 
     [Fact]

@@ -179,6 +179,7 @@ public class RulesTests : SceneTest
         Wait(1);
         Assert.False(Player.ReadyAttack());
         Assert.InRange(Player.PercentCooldown(), 0.6f, 0.7f);
+        Assert.Equal(Player.PercentCooldown(), Get<UnityEngine.UI.Image>("imgPowerBar").fillAmount, 1);
         Wait(0.6f);
         Assert.True(Player.ReadyAttack());
 
