@@ -293,7 +293,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized)
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
                         continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
                         list.Add(f);
@@ -407,8 +407,6 @@ namespace UnityEngine
         {
             foreach (var f in Serializer.SerializedFields(source.GetType()))
                 f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, map));
-            if (source is ICloneState state)
-                state.CopyStateTo(target, map);
         }
 
         internal static object CopyValue(object value, Type type, Dictionary<Object, Object> map)
@@ -454,11 +452,5 @@ namespace UnityEngine
             }
             return null;
         }
-    }
-
-    /// <summary>Engine-side state that a copy keeps besides the serialized fields (a mesh's data, a collider's shape).</summary>
-    interface ICloneState
-    {
-        void CopyStateTo(object target, Dictionary<Object, Object> map);
     }
 }
