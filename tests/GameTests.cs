@@ -42,6 +42,8 @@ public class GameTests : SceneTest
         var below = Physics2D.Raycast(new Vector2(drawnTo + 50, 50), Vector2.down, 100, 1 << LayerMask.NameToLayer("Terrain"));
         Assert.True(below);
         Assert.Equal(TerrainManager.GetTerrainHeight(drawnTo + 50) - terrain.colliderOffset, below.point.y, 1);
+        float slope = TerrainManager.GetTerrainHeight(drawnTo + 50.5f) - TerrainManager.GetTerrainHeight(drawnTo + 49.5f);
+        Assert.Equal(0, (below.normal - new Vector2(-slope, 1).normalized).magnitude, 1);
     }
 
     [Fact]
