@@ -388,11 +388,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool HasMethod(MonoBehaviour mb, string name)
-        {
-            return FindMethod(mb.GetType(), name) != null;
-        }
-
         static List<MonoBehaviour> LiveBehaviours()
         {
             if (s_BehavioursVersion != s_Version)
