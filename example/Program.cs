@@ -43,6 +43,8 @@ public static class Program
                 Console.WriteLine("error: " + e.Message);
             }
         }
+        // The player writes PlayerPrefs to disk when the application quits.
+        PlayerPrefs.Save();
     }
 
     /// <summary>Carries out one command and returns what it has to say.</summary>

@@ -145,8 +145,6 @@ public static partial class Scenes
 
     static void Managers(Transform root)
     {
-        Go("Profile", root).AddComponent<Profile>();
-
         var data = Go("DataManager", root).AddComponent<DataManager>();
         data.upgradeCosts = new[] { 100, 150, 200, 250, 300, 400, 500, 600, 700, 800, 1000, 1200, 1400, 1700, 2000 };
         data.priceMaps = new[] { 0, 2000, 5000 };

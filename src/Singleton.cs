@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the managers. Instance is the registered T, else the one found in the scene, else a new
-/// one on a GameObject of its own; a manager that declares its own Awake is found in the scene.
+/// one on a GameObject of its own, kept across scene loads; a manager that declares its own Awake
+/// is found in the scene.
 /// </summary>
 public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 {
@@ -19,6 +20,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
             if (m_Instance == null)
             {
                 m_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                DontDestroyOnLoad(m_Instance.gameObject);
             }
             return m_Instance;
         }

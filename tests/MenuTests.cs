@@ -60,6 +60,19 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
+    public void SpendsInTheGarageAreKeptInTheMatch()
+    {
+        Click("BtnCheatCoin");
+        Click("btnNextTank");
+        Click("btnBuyByCoin");
+        Click("btnPlay");
+        Wait(0.1f);
+
+        Assert.Equal("Game", SceneManager.ActiveSceneName);
+        Assert.Equal(500, Profile.Coins);
+    }
+
+    [Fact]
     public void BuyingWithoutEnoughCoinsShowsThePopupThatLeadsToTheShop()
     {
         Click("btnNextTank");

@@ -70,29 +70,38 @@ public class RulesTests : SceneTest
         Assert.True(Profile.MusicOn);
     }
 
+    /// <summary>Runs the example program on these commands, with this test's profile file.</summary>
+    static string RunExample(string commands)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
+        start.Environment[PlayerPrefs.PATH_VARIABLE] = Environment.GetEnvironmentVariable(PlayerPrefs.PATH_VARIABLE);
+        using (var process = Process.Start(start))
+        {
+            process.StandardInput.Write(commands);
+            process.StandardInput.Close();
+            var output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+    }
+
     [Fact]
     public void TheProfileSurvivesANewRun()
     {
-        string Run(string commands)
-        {
-            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
-            start.Environment[PlayerPrefs.PATH_VARIABLE] = Environment.GetEnvironmentVariable(PlayerPrefs.PATH_VARIABLE);
-            using (var process = Process.Start(start))
-            {
-                process.StandardInput.Write(commands);
-                process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output;
-            }
-        }
-
-        Run("click btnGarage\nclick BtnCheatCoin\nclick btnNextTank\nclick btnBuyByCoin\n");
-        var second = Run("click btnGarage\nshow\n");
+        RunExample("click btnGarage\nclick BtnCheatCoin\nclick btnNextTank\nclick btnBuyByCoin\n");
+        var second = RunExample("click btnGarage\nshow\n");
 
         Assert.Contains("tank=1", second);
         Assert.DoesNotContain("coins=0 ", second);
         Assert.Contains("txtLevelGun: 1/15", second);
+    }
+
+    [Fact]
+    public void UpgradesNotYetSavedReachDiskAtQuit()
+    {
+        RunExample("click btnGarage\nclick BtnCheatCoin\nclick btnUpgradeGun\nclick btnUpgradeGun\nquit\n");
+
+        Assert.Contains("txtLevelGun: 3/15", RunExample("click btnGarage\nshow\n"));
     }
 
     [Fact]

@@ -20,6 +20,8 @@ public abstract class SceneTest : IDisposable
     protected SceneTest()
     {
         Environment.SetEnvironmentVariable(PlayerPrefs.PATH_VARIABLE, m_Prefs);
+        // The profile is kept across scene loads: read it again from this test's empty file.
+        Profile.Load();
         Scenes.Register();
         Input.ReleaseAll();
         Time.timeScale = 1;
