@@ -121,6 +121,7 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++)
             maps[i] = new Map { background = SpriteGo("Background" + (MapType)i, world.transform, Vector3.zero, 20, 12).gameObject, matTerrain = new Material { name = "Terrain" + (MapType)i } };
         var rock = SpriteGo("rock", world.transform, Vector3.zero, 2, 2).transform;
+        rock.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
         var fxRevive = Fx("fxRevive", world.transform, Vector3.zero);
 
         var parallax = Go("Parallax", world.transform).AddComponent<ParallaxManager>();

@@ -113,7 +113,8 @@ public static partial class Scenes
         var enemyAI = vehicle as Enemy;
         if (enemyAI != null)
         {
-            enemyAI.aimSettings = new FloatRange(1, 15);
+            // The boss's cannon sits higher and further out, so its shells land farther off.
+            enemyAI.aimSettings = new FloatRange(1, boss ? 25 : 15);
             enemyAI.targetSize = 3;
             enemyAI.eyeRange = 30;
             if (weapon == Bullet.Type.Grenade)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics, kept plain: colliders as shapes (edges, boxes, circles), ray,
-// line and circle casts, bodies with velocity and gravity that rest on edge colliders below them,
-// wheel motors that push their body, and trigger enter events. There is no joint solver.
+// line and circle casts, bodies with velocity and gravity that rest on edge colliders below them and
+// stop against solid colliders that have no body, wheel motors that push or hold their body, and
+// trigger enter events. There is no joint solver and no contact between two bodies.
 using System;
 using System.Collections.Generic;
 
@@ -43,13 +44,14 @@ namespace UnityEngine
                 m_AngularVelocity += torque / mass;
         }
 
-        internal void Step(float dt, List<Collider2D> edges)
+        internal void Step(float dt, List<Collider2D> edges, List<Collider2D> solids)
         {
             m_Velocity += m_Force / mass * dt + Physics2D.gravity * gravityScale * dt;
             m_Force = Vector2.zero;
+            // A motor on at speed 0 holds the wheels.
             foreach (var joint in GetComponents<WheelJoint2D>())
             {
-                if (joint.enabled && joint.useMotor && joint.motor.motorSpeed != 0)
+                if (joint.enabled && joint.useMotor)
                 {
                     m_Velocity.x = -joint.motor.motorSpeed * Mathf.Deg2Rad * 0.5f;
                     break;
@@ -58,11 +60,33 @@ namespace UnityEngine
 
             var own = SolidCollider();
             float bottomBefore = own != null ? own.Bottom() : 0;
+            var before = transform.position;
+            bool touchedBefore = own != null && TouchesSolid(own, solids);
             transform.position += (Vector3)(m_Velocity * dt);
             if (m_AngularVelocity != 0)
                 transform.rotation = transform.rotation * Quaternion.Euler(0, 0, m_AngularVelocity * dt);
-            if (own != null)
-                RestOnGround(own, bottomBefore, edges);
+            if (own == null)
+                return;
+            // A move into a solid with no body of its own is undone, across first, then down.
+            if (!touchedBefore && TouchesSolid(own, solids))
+            {
+                transform.position = new Vector3(before.x, transform.position.y, transform.position.z);
+                m_Velocity.x = 0;
+                if (TouchesSolid(own, solids))
+                {
+                    transform.position = before;
+                    m_Velocity.y = 0;
+                }
+            }
+            RestOnGround(own, bottomBefore, edges);
+        }
+
+        bool TouchesSolid(Collider2D own, List<Collider2D> solids)
+        {
+            foreach (var solid in solids)
+                if (!Physics2D.GetIgnoreLayerCollision(solid.gameObject.layer, gameObject.layer) && own.GetShape().Overlaps(solid.GetShape()))
+                    return true;
+            return false;
         }
 
         Collider2D SolidCollider()
@@ -422,11 +446,12 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var edges = Colliders().FindAll(c => c is EdgeCollider2D && !c.isTrigger);
+            var solids = Colliders().FindAll(c => !(c is EdgeCollider2D) && !c.isTrigger && c.attachedRigidbody == null);
             foreach (var go in World.LiveObjects())
             {
                 var body = go.GetComponent<Rigidbody2D>();
                 if (body != null && body.simulated && go.IsLive)
-                    body.Step(dt, edges);
+                    body.Step(dt, edges, solids);
             }
 
             var colliders = Colliders();

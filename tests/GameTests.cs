@@ -69,6 +69,33 @@ public class GameTests : SceneTest
         Assert.True(Player.transform.position.x < x - 1.5f);
     }
 
+    [Fact]
+    public void TheRockBehindStopsATankDrivingLeft()
+    {
+        StartMatch();
+        Program.Run(new[] { "key", "LeftArrow" });
+        Wait(15);
+
+        float x = Player.transform.position.x;
+        Assert.InRange(x - Game.rock.position.x, 1.9f, 2.5f);
+        Assert.InRange(Player.transform.position.y - TerrainManager.GetTerrainHeight(x), -1, 1.5f);
+    }
+
+    [Fact]
+    public void AParkedTankHitByAShellStaysWhereItIs()
+    {
+        StartMatch();
+        Wait(1);
+        SpawnEnemy(Game.prefabEnemys[0], 14);
+        for (int i = 0; i < 100 && Player.hp == Player.hpMax; i++)
+            Wait(0.1f);
+        float x = Player.transform.position.x;
+        Wait(5);
+
+        Assert.True(Player.hp < Player.hpMax);
+        Assert.InRange(Player.transform.position.x, x - 0.1f, x + 0.1f);
+    }
+
     [Theory]
     [InlineData(0, 26)]
     [InlineData(1, 26)]
@@ -128,6 +155,17 @@ public class GameTests : SceneTest
         Wait(10);
 
         Assert.True(Player.hp < Player.hpMax, enemy.bulletType + " did not hurt");
+    }
+
+    [Fact]
+    public void TheBossFiresAtAParkedPlayerFromItsRange()
+    {
+        StartMatch();
+        Wait(1);
+        SpawnEnemy(Game.prefabBoss[0], 20);
+        Wait(10);
+
+        Assert.True(Player.hp < Player.hpMax);
     }
 
     [Fact]
