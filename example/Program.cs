@@ -108,14 +108,14 @@ public static class Program
         var body = player != null ? player.GetComponent<Rigidbody2D>() : null;
         int enemies = UnityEngine.Object.FindObjectsOfType<Enemy>().Count(e => e.IsAlive());
         return string.Format(CultureInfo.InvariantCulture,
-            "[Game] t={0:F1} player=({1:F1}, {2:F1}) hp={3:F0}/{4:F0} speed={5:F1} score={6} coins={7} level={8} enemies={9} terrain to x={10:F0} timeScale={11}",
+            "[Game] t={0:F1} player=({1:F1}, {2:F1}) hp={3:F0}/{4:F0} speed={5:F1} score={6} coins={7} level={8} enemies={9} terrain to x={10:F0} timeScale={11} camera=({12:F1}, {13:F1})",
             Time.time, player != null ? player.transform.position.x : 0, player != null ? player.transform.position.y : 0,
             player != null ? player.hp : 0, player != null ? player.hpMax : 0, body != null ? body.velocity.x : 0,
             game.TotalEnemyKilled, game.CoinsCollected, game.currentLevel, enemies,
-            Singleton<TerrainManager>.Instance.lastGenerateVertex.x, Time.timeScale);
+            Singleton<TerrainManager>.Instance.lastGenerateVertex.x, Time.timeScale, Camera.main.transform.position.x, Camera.main.transform.position.y);
     }
 
-    /// <summary>The scene, the screens open and the text of every active Text.</summary>
+    /// <summary>The scene, the screens open, the text of every active Text and the fill of every active bar.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -126,13 +126,16 @@ public static class Program
             var open = manager.GetComponentsInChildren<BaseScreen>().Select(s => s.name);
             sb.AppendLine("screens open: " + string.Join(", ", open));
         }
-        foreach (var root in new[] { "MainMenu", "UI" })
+        foreach (var root in new[] { "MainMenu", "UI", "SceneLoader" })
         {
             var go = GameObject.Find(root);
             if (go == null)
                 continue;
             foreach (var text in go.GetComponentsInChildren<Text>())
                 sb.AppendLine("  " + text.name + ": " + text.text.Replace("\n", " "));
+            // The bars: images with no sprite of their own, drawn by their fill.
+            foreach (var image in go.GetComponentsInChildren<Image>().Where(i => i.sprite == null))
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0}: fill {1:F2}", image.name, image.fillAmount));
         }
         sb.Append(State());
         return sb.ToString();

@@ -116,7 +116,7 @@ public class GeometryUtils
 
     public static Quaternion QuaternionFromRight(Vector2 vec)
     {
-        return Quaternion.LookRotation(Vector3.forward, RotateRight(vec));
+        return Quaternion.LookRotation(Vector3.forward, -RotateRight(vec));
     }
 
     /// <summary>

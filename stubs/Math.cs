@@ -417,7 +417,7 @@ namespace UnityEngine
 
         public static float value { get { return (float)s_Random.NextDouble(); } }
 
-        /// <summary>min inclusive, max exclusive; max when the range is empty.</summary>
+        /// <summary>min inclusive, max exclusive; min when the range is empty.</summary>
         public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
 
         public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }

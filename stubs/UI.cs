@@ -128,7 +128,7 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A horizontal scroll view: a drag of one view width moves the position by viewFraction.</summary>
+    /// <summary>A horizontal scroll view: a drag of contentWidth pixels moves the position across the whole content.</summary>
     public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         /// <summary>Stand-in only: how many pixels a drag takes to cross the whole content.</summary>

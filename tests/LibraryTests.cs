@@ -95,6 +95,7 @@ public class LibraryTests : SceneTest
         Assert.Equal(90, GeometryUtils.AngleAroundAxis(Vector3.right, Vector3.up, Vector3.forward), 3);
         Assert.Equal(-90, GeometryUtils.AngleAroundAxis(Vector3.up, Vector3.right, Vector3.forward), 3);
         Assert.Equal(0, (GeometryUtils.QuaternionFromUp(Vector2.right) * Vector3.up - Vector3.right).magnitude, 4);
+        Assert.Equal(0, (GeometryUtils.QuaternionFromRight(Vector2.up) * Vector3.right - Vector3.up).magnitude, 4);
         Assert.Equal(new[] { 2f, 5f }, new[] { GeometryUtils.Hermite(2, 1, 5, 1, 0), GeometryUtils.Hermite(2, 1, 5, 1, 1) });
     }
 }
