@@ -161,14 +161,16 @@ public static partial class Scenes
         loader.fillBar = Img("fillBar", loader.transform);
         loader.fadeImage = Ui("fadeImage", loader.transform).AddComponent<RawImage>();
 
+        // Revive, GameOver and Pause end only through their own buttons: the back key is off.
         Transform panel;
         var revive = Screen<ScaleScreen>("Revive", ui.transform, out panel).gameObject.AddComponent<UIRevive>();
+        revive.GetComponent<CancelTrigger>().disableCancelHandler = true;
         revive.txtDigit = Txt("txtDigit", panel);
         Btn("ReviveByCoin", panel, revive.ReviveByCoin);
         Btn("ReviveByAds", panel, revive.ReviveByAds);
         Btn("BtnCloseRevive", panel, revive.BtnClose);
 
-        Screen<ScaleScreen>("GameOver", ui.transform, out panel);
+        Screen<ScaleScreen>("GameOver", ui.transform, out panel).GetComponent<CancelTrigger>().disableCancelHandler = true;
         Btn("BtnReplay", panel, () => loader.LoadScene("Game"));
         Btn("BtnHome", panel, () => loader.LoadScene("Menu"));
         Btn("BtnFreeCoins", panel, () => uiManager.ShowScreen("Reward"));
@@ -183,7 +185,7 @@ public static partial class Scenes
         Btn("BtnYesRateUs", panel, rateUs.BtnYes);
         Btn("BtnNoRateUs", panel, rateUs.BtnNo);
 
-        Screen<MovementScreen>("Pause", ui.transform, out panel);
+        Screen<MovementScreen>("Pause", ui.transform, out panel).GetComponent<CancelTrigger>().disableCancelHandler = true;
         Btn("BtnResume", panel, uiManager.HideCurrent, () => Singleton<GameManager>.Instance.Resume());
         PopupScreen(uiManager);
 

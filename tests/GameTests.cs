@@ -389,7 +389,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void PauseFreezesTheGameAndResumeGoesOn()
+    public void PauseFreezesTheGameTheBackKeyKeepsItAndResumeGoesOn()
     {
         StartMatch();
         Click("BtnPause");
@@ -398,6 +398,9 @@ public class GameTests : SceneTest
         Assert.Equal("Pause", CurrentScreen);
         Assert.False(IsActive("gamehud"));
 
+        Do("cancel");
+        Wait(0.5f);
+        Assert.Equal("Pause", CurrentScreen);
         Click("BtnResume");
         Wait(0.5f);
         Assert.Equal(1, Time.timeScale);
