@@ -107,12 +107,13 @@ public static class Program
         var player = game.player;
         var body = player != null ? player.GetComponent<Rigidbody2D>() : null;
         int enemies = UnityEngine.Object.FindObjectsOfType<Enemy>().Count(e => e.IsAlive());
+        var camera = Camera.main.transform.position;
         return string.Format(CultureInfo.InvariantCulture,
             "[Game] t={0:F1} player=({1:F1}, {2:F1}) hp={3:F0}/{4:F0} speed={5:F1} score={6} coins={7} level={8} enemies={9} terrain to x={10:F0} timeScale={11} camera=({12:F1}, {13:F1})",
             Time.time, player != null ? player.transform.position.x : 0, player != null ? player.transform.position.y : 0,
             player != null ? player.hp : 0, player != null ? player.hpMax : 0, body != null ? body.velocity.x : 0,
             game.TotalEnemyKilled, game.CoinsCollected, game.currentLevel, enemies,
-            Singleton<TerrainManager>.Instance.lastGenerateVertex.x, Time.timeScale, Camera.main.transform.position.x, Camera.main.transform.position.y);
+            Singleton<TerrainManager>.Instance.lastGenerateVertex.x, Time.timeScale, camera.x, camera.y);
     }
 
     /// <summary>The scene, the screens open, the text of every active Text and the fill of every active bar.</summary>

@@ -120,8 +120,9 @@ public static partial class Scenes
         var maps = new Map[3];
         for (int i = 0; i < 3; i++)
             maps[i] = new Map { background = SpriteGo("Background" + (MapType)i, world.transform, Vector3.zero, 20, 12).gameObject, matTerrain = new Material { name = "Terrain" + (MapType)i } };
-        var rock = SpriteGo("rock", world.transform, Vector3.zero, 2, 2).transform;
-        rock.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
+        var rockSprite = SpriteGo("rock", world.transform, Vector3.zero, 2, 2);
+        rockSprite.gameObject.AddComponent<BoxCollider2D>().size = rockSprite.sprite.size;
+        var rock = rockSprite.transform;
         var fxRevive = Fx("fxRevive", world.transform, Vector3.zero);
 
         var parallax = Go("Parallax", world.transform).AddComponent<ParallaxManager>();
