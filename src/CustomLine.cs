@@ -20,6 +20,12 @@ public class CustomLine : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
+        // SetVertexCount may already have run this on an inactive object; keep its points.
+        if (m_Points != null)
+        {
+            return;
+        }
+
         m_Mesh = new Mesh();
         m_Points = new List<LinePoint>();
         GetComponent<MeshFilter>().sharedMesh = m_Mesh;
@@ -47,7 +53,7 @@ public class CustomLine : MonoBehaviour
             {
                 dirVector = m_Points[i + 1].position - m_Points[i].position;
             }
-            else
+            else if (i > 0)
             {
                 dirVector = m_Points[i].position - m_Points[i - 1].position;
             }
@@ -112,8 +118,8 @@ public class CustomLine : MonoBehaviour
         m_Texcoords = new Vector2[2 * count];
         m_Colors = new Color[2 * count];
         // One quad of two triangles joins each neighbouring pair of points, so 4 points give 3
-        // quads and 18 indices.
-        m_Triangles = new int[(count - 1) * 6];
+        // quads and 18 indices; fewer than 2 points give none.
+        m_Triangles = new int[Mathf.Max(count - 1, 0) * 6];
 
         int cnt = 0;
         // Step i covers vertices i and i+1 (one point) and i+2 and i+3 (the next point).
@@ -186,8 +192,8 @@ public class CustomLine : MonoBehaviour
         for (int i = 0; i < m_Points.Count; i++)
         {
             // Point i gets start + (end - start) * i / (n - 1). For 5 points from 1 to 0 that
-            // gives 1, 0.75, 0.5, 0.25, 0.
-            m_Points[i].width = Mathf.Lerp(startWidth, endWidth, (float)i / (m_Points.Count - 1));
+            // gives 1, 0.75, 0.5, 0.25, 0. A single point gets the start width.
+            m_Points[i].width = Mathf.Lerp(startWidth, endWidth, (float)i / Mathf.Max(m_Points.Count - 1, 1));
         }
     }
 
@@ -195,7 +201,7 @@ public class CustomLine : MonoBehaviour
     {
         for (int i = 0; i < m_Points.Count; i++)
         {
-            m_Points[i].color = Color.Lerp(startColor, EndColor, (float)i / (m_Points.Count - 1));
+            m_Points[i].color = Color.Lerp(startColor, EndColor, (float)i / Mathf.Max(m_Points.Count - 1, 1));
         }
     }
 }

@@ -57,6 +57,19 @@ public class LibraryTests : SceneTest
         Assert.Equal(12, mesh.triangles.Length);
         Assert.Equal(Color.red, mesh.colors[5]);
         Assert.Equal(Vector3.zero, line.GetPosition(5));
+
+        // One point set while inactive survives the activation; no points clears the strip.
+        var go = new GameObject("line");
+        go.SetActive(false);
+        var single = go.AddComponent<CustomLine>();
+        single.SetVertexCount(1);
+        single.SetPosition(0, Vector3.one);
+        go.SetActive(true);
+        Engine.Step(Program.FRAME);
+        Assert.Equal(new[] { Vector3.one, new Vector3(0, 1, 1) }, go.GetComponent<MeshFilter>().sharedMesh.vertices);
+        single.SetPositions(new List<Vector3>());
+        Engine.Step(Program.FRAME);
+        Assert.Empty(go.GetComponent<MeshFilter>().sharedMesh.vertices);
     }
 
     [Fact]
