@@ -62,14 +62,14 @@ public class Skill
 			return;
         }
 
-		// Only durations above 0.1 end the active phase here. Otherwise IsActiveSkill stays set
-		// and the cooldown does not restart.
-		if (IsActiveSkill && m_ShootDuration > 0.1f) {
+		// The active phase ends once shootDuration has passed, and the cooldown restarts; past it,
+		// InShooting stays false until the skill is ready again.
+		if (IsActiveSkill) {
 			m_ShootTimer += Time.deltaTime; 
 			if (m_ShootTimer > m_ShootDuration) {
 				Ready = false;
 				IsActiveSkill = false;
-				m_ShootTimer = 0f;
+				m_ShootTimer = m_ShootDuration + 1;
 			}
 		}
     }

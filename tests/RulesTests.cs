@@ -195,17 +195,17 @@ public class RulesTests : SceneTest
         Player.ActiveShoot();
         Assert.False(Player.ReadyAttack());
         Wait(1.4f);
-        Assert.False(Player.ReadyAttack());
+        Assert.False(Player.ReadyAttack() || Player.InShooting());
         Wait(0.2f);
         Assert.True(Player.ReadyAttack());
 
-        var shortShot = new Skill();
-        shortShot.Initialize(Player, 0.1f, 0.05f);
-        shortShot.OnUpdate(0.2f);
-        shortShot.Active();
-        shortShot.OnUpdate(1);
-        Assert.False(shortShot.Ready);
-        Assert.True(shortShot.IsActiveSkill);
+        var instantShot = new Skill();
+        instantShot.Initialize(Player, 0.1f);
+        instantShot.OnUpdate(0.2f);
+        instantShot.Active();
+        instantShot.OnUpdate(0.2f);
+        instantShot.OnUpdate(0.2f);
+        Assert.True(instantShot.Ready);
     }
 
     [Fact]
