@@ -30,7 +30,7 @@ public class UIRevive : MonoBehaviour
             return;
 
         // Unscaled time, so the countdown is not affected by the game's time scale.
-        m_Timer -= Time.fixedUnscaledDeltaTime;
+        m_Timer -= Time.unscaledDeltaTime;
         m_Number = Mathf.Clamp(Mathf.FloorToInt(m_Timer), 0, 9);
         txtDigit.text = m_Number.ToString();
 
@@ -89,7 +89,7 @@ public class UIRevive : MonoBehaviour
     private void OnWatchVideoCompleted(bool value)
     {
         Debug.Log("OnWatchVideoCompleted " + value);
-        // true revives. false resumes and ends the game, the same as declining.
+        // true revives. false closes the screen, resumes and ends the game, the same as declining.
         if(value)
         {
             Singleton<GameManager>.Instance.Revive();
@@ -97,6 +97,7 @@ public class UIRevive : MonoBehaviour
         }
         else
         {
+            Singleton<UIManager>.Instance.HideCurrent();
             Singleton<GameManager>.Instance.Resume();
             Singleton<GameManager>.Instance.CallDelayGameOver(1f);
         }

@@ -274,8 +274,8 @@ public class GameTests : SceneTest
         Die();
         Assert.Equal("Revive", CurrentScreen);
         Assert.Equal(0, Time.timeScale);
-        Wait(1.5f);
-        Assert.InRange(int.Parse(TextOf("txtDigit")), 6, 8);
+        Wait(9);
+        Assert.Equal("0", TextOf("txtDigit"));
 
         Click(button);
         Wait(1.5f);
@@ -288,6 +288,24 @@ public class GameTests : SceneTest
         Assert.True(Player.IsAlive());
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(button == "ReviveByCoin" ? 50 : 150, Profile.Coins);
+    }
+
+    [Fact]
+    public void AFailedReviveVideoClosesTheScreenAndEndsTheGameOnce()
+    {
+        StartMatch();
+        Wait(1);
+        Die();
+        var log = Log(() =>
+        {
+            UnityAdsManager.onWatchVideoCompleted(false);
+            Wait(2);
+            Assert.False(IsActive("Revive"));
+            Wait(10);
+        });
+
+        Assert.Equal("GameOver", CurrentScreen);
+        Assert.Single(log.Split('\n'), line => line.Contains("event GameOver"));
     }
 
     [Fact]
