@@ -524,6 +524,7 @@ public class GameManager : Singleton<GameManager>
         
         //need sapwn a few meter on other place
         SpawnPlayer(lastPlayerPos + Vector3.up *1.0f);
+        m_Speed = 0;
         Singleton<UIManager>.Instance.SetGameHud(true);
         PlayFxHeal(lastPlayerPos);
         Time.timeScale = 1.0f;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using PathologicalGames;
 
 #pragma warning disable 0414, 0618
@@ -668,8 +669,8 @@ public class Vehicle : MonoBehaviour
     }
 
     /// <summary>
-    /// Flame stream that reaches full length over the first second. Only enemy-tank layer objects
-    /// are damaged, whichever side fires it.
+    /// Flame stream that reaches full length over the first second. Only the opposing side's tank
+    /// layer is damaged, each tank once a tick.
     /// </summary>
     public class FlameLogic : System.Collections.IEnumerator
     {
@@ -711,7 +712,7 @@ public class Vehicle : MonoBehaviour
         {
             if (m_TotalTime < m_Vehicle.bulletData.shootDuration)
             {
-                m_LayerMask = 1 << LayerMask.NameToLayer("EnemyTank");
+                m_LayerMask = 1 << LayerMask.NameToLayer(m_Vehicle.isEnemy ? "PlayerTank" : "EnemyTank");
 
                 // The reach grows from 0 to 9 units over the first second of firing, e.g. 4.5
                 // units after 0.5 s.
@@ -720,16 +721,17 @@ public class Vehicle : MonoBehaviour
 
                 Debug.DrawLine(m_FlameTrans.position, m_FlameTrans.position + m_Ratio * 9 * m_FlameTrans.right, Color.red);
 
+                var burntVehicles = new HashSet<Vehicle>();
                 for (int i = 0; i < m_RaycastHits.Length; ++i)
                 {
                     var hit = m_RaycastHits[i];
                     if (hit.transform != null)
                     {
                         var vehicle = hit.transform.GetComponentInParent<Vehicle>();
-                        if (vehicle != null)
+                        // A target can appear in several hits, one per collider; the set damages
+                        // it once.
+                        if (vehicle != null && burntVehicles.Add(vehicle))
                         {
-                            // A target can appear in several hits, one per collider, so it takes
-                            // damage once for each.
                             vehicle.ReceiveDamage(m_Vehicle.bulletData.damage * Time.fixedDeltaTime);
                         }
                     }
@@ -1030,7 +1032,10 @@ public class Vehicle : MonoBehaviour
 
         transform.GetComponent<Rigidbody2D>().simulated = false;
 
-        chain.gameObject.SetActive(false);
+        if (chain)
+        {
+            chain.gameObject.SetActive(false);
+        }
         if (healthBar != null)
         {
             healthBar.gameObject.SetActive(false);

@@ -174,6 +174,7 @@ public class GameTests : SceneTest
         StartMatch();
         Wait(0.5f);
         var enemy = AliveEnemies()[0];
+        enemy.chain = null;
         enemy.ReceiveDamage(1000);
         Wait(0.1f);
 
