@@ -98,10 +98,10 @@ public class ScrollingScript : MonoBehaviour
                 }
                 else
                 {
-                    // Otherwise, a visible rightmost part is moved just before the leftmost,
+                    // Otherwise, a rightmost part out of view is moved just before the leftmost,
                     // keeping the strip filled on the left.
                     SpriteRenderer lastChild = backgroundPart.LastOrDefault();
-                    if (lastChild.IsVisibleFrom(followCam))
+                    if (lastChild.IsVisibleFrom(followCam) == false)
                     {
                         Vector3 fSize = firstChild.GetComponent<Renderer>().bounds.max - firstChild.GetComponent<Renderer>().bounds.min;
                         Vector3 firstPos = firstChild.transform.position;

@@ -512,6 +512,13 @@ public class GameTests : SceneTest
 
         Assert.Equal(0, Mathf.Repeat(mountain.position.x - (mountainX - 15) + 1, 60) - 1, 0);
         Assert.True(cloud.position.x != cloudX);
+
+        // With the leftmost cloud right of the camera, the rightmost, out of view, wraps to the left.
+        var clouds = new[] { "cloud0", "cloud1", "cloud2" }.Select(Get<Transform>).ToArray();
+        float cameraX = Get<Transform>("Background Camera").position.x;
+        Get<Transform>("Clouds").position += Vector3.right * (cameraX + 3 - clouds.Min(c => c.position.x));
+        Wait(0.1f);
+        Assert.True(clouds.Min(c => c.position.x) < cameraX - 10);
     }
 
     [Fact]
