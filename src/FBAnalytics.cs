@@ -46,7 +46,7 @@ public class FBAnalytics : Singleton<FBAnalytics> {
         Debug.Log("Set user properties.");
         FirebaseAnalytics.SetUserProperty(FirebaseAnalytics.UserPropertySignUpMethod, "Google");
 
-        FirebaseAnalytics.SetUserId("pnt");
+        FirebaseAnalytics.SetUserId(SystemInfo.deviceUniqueIdentifier);
     }
 
     public void OnGameOver(int score)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's services the scripts call: Debug, Input, PlayerPrefs (kept in a file),
-// Resources (text files beside the program), Application, WWW, LayerMask, Camera and
+// Resources (text files beside the program), Application, SystemInfo, WWW, LayerMask, Camera and
 // GeometryUtility, the inspector attributes, and SceneManager.
 using System;
 using System.Collections.Generic;
@@ -155,6 +155,19 @@ namespace UnityEngine
     {
         /// <summary>Nothing opens here: the URL is written to the log.</summary>
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+    }
+
+    public static class SystemInfo
+    {
+        /// <summary>The same on every run on this machine: a hash of the machine's and the user's names.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                var hash = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+                return Convert.ToHexString(hash).ToLowerInvariant();
+            }
+        }
     }
 
     public class WWW

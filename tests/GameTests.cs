@@ -534,6 +534,7 @@ public class GameTests : SceneTest
             Game.ChangeGameState(GameManager.GameState.GameOver);
         });
 
+        Assert.Contains("Analytics: user id " + SystemInfo.deviceUniqueIdentifier, log);
         Assert.Contains("Analytics: event Play mode=1P", log);
         Assert.Contains("Analytics: event OnPlayGame tank=0", log);
         Assert.Contains("Analytics: event GamePlayCount count=1", log);
