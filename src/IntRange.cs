@@ -23,7 +23,7 @@ public struct IntRange
         return Mathf.Lerp(min, max, value);
     }
 
-    public float LerpUnclamped(int value)
+    public float LerpUnclamped(float value)
     {
         return min + range * value;
     }

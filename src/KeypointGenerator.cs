@@ -111,6 +111,7 @@ public class KeypointGenerator
 	public void ClearAfterIndex (int index)
 	{
 		m_LastGeneratedIndex = index;
+		m_Count = index + 1;
 		m_Position = list [index].position;
 	}
 

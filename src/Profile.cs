@@ -319,11 +319,12 @@ public class Profile : Singleton<Profile>
     }
 
     /// <summary>
-    /// Writes storage only; GetBestScore reads the stored value while the BestScore property
-    /// returns the in-memory field.
+    /// Writes storage and the in-memory field, so a later Save keeps it; GetBestScore reads the
+    /// stored value while the BestScore property returns the in-memory field.
     /// </summary>
     public void SaveBestScore(int score)
     {
+        m_BestScore = score;
         PlayerPrefs.SetInt(KEY_BEST_SCORE, score);
         PlayerPrefs.Save();
     }

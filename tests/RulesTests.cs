@@ -61,11 +61,13 @@ public class RulesTests : SceneTest
         Profile.Coins = 77;
         Profile.SoundOn = false;
         Assert.Equal(0, PlayerPrefsX.GetLong(Profile.KEY_COINS));
+        Profile.SaveBestScore(12);
 
         Profile.Save();
         Profile.Load();
 
         Assert.Equal(77, Profile.Coins);
+        Assert.Equal(12, Profile.GetBestScore());
         Assert.False(Profile.SoundOn);
         Assert.True(Profile.MusicOn);
     }
