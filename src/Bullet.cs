@@ -35,7 +35,7 @@ public class Bullet : MonoBehaviour
 
     public Sprite[] spriteBullets;
     [HideInInspector]
-    public Vehicle ower;
+    public Vehicle owner;
     protected BulletData m_BulletData;
     protected Rigidbody2D m_Rigidbody;
     protected bool m_Active;
@@ -51,9 +51,9 @@ public class Bullet : MonoBehaviour
     /// <summary>
     /// Outside gameplay only the owner is stored. Layer and sprite stay as they were.
     /// </summary>
-    public void SetOwer(Vehicle vehicle)
+    public void SetOwner(Vehicle vehicle)
     {
-        ower = vehicle;
+        owner = vehicle;
 
 		if (!Singleton<GameStateManager>.Instance.InGamePlay ()) {
 			return;
@@ -145,7 +145,7 @@ public class Bullet : MonoBehaviour
             Vector2 dir = hit.transform.position - transform.position;
             // This runs once per collider hit, so a blast touching many colliders shakes harder.
             // Blasts from non-player owners shake at half strength.
-            if (Singleton<GameManager>.Instance.player == ower )
+            if (Singleton<GameManager>.Instance.player == owner )
             {
                 Singleton<CameraManager>.Instance.Shake(dir.normalized, Singleton<CameraManager>.Instance.cameraShakeExplosion, 1);
             }

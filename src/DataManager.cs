@@ -24,10 +24,10 @@ public class DataManager : Singleton<DataManager> {
 	[ContextMenu("LoadVehicles")]
 	public void LoadVehicles()
 	{
-		// The asset must exist under a Resources folder; if it is missing, tmp is null and reading
-		// tmp.text throws before any list is touched.
-		TextAsset tmp = Resources.Load("Vehicles") as TextAsset;
-		JSONObject jsonObject = new JSONObject(tmp.text);
+		// The asset must exist under a Resources folder; if it is missing, textAsset is null and
+		// reading textAsset.text throws before any list is touched.
+		TextAsset textAsset = Resources.Load("Vehicles") as TextAsset;
+		JSONObject jsonObject = new JSONObject(textAsset.text);
 
 		JSONObject json = jsonObject.GetField("vehicles");
 		if (json != null)
@@ -43,15 +43,15 @@ public class DataManager : Singleton<DataManager> {
 			{
 				// Entry order in the JSON sets the index that Profile.CurrentVehicle and
 				// GetTankInfo use, so reordering the file changes which tank each index means.
-				TankInfo novel = new TankInfo();
+				TankInfo tankInfo = new TankInfo();
 
-				novel.name = json[i].GetField("name").str;
-				novel.description = json[i].GetField("description").str;
-				novel.priceCoin = (int) json[i].GetField("priceCoin").i;
-				novel.priceMoney = json[i].GetField("priceMoney").f;
-				novel.gunRatio = json[i].GetField("gunRatio").f;
-				novel.armorRatio = json[i].GetField("armorRatio").f;
-				novel.engineRatio = json[i].GetField("engineRatio").f;
+				tankInfo.name = json[i].GetField("name").str;
+				tankInfo.description = json[i].GetField("description").str;
+				tankInfo.priceCoin = (int) json[i].GetField("priceCoin").i;
+				tankInfo.priceMoney = json[i].GetField("priceMoney").f;
+				tankInfo.gunRatio = json[i].GetField("gunRatio").f;
+				tankInfo.armorRatio = json[i].GetField("armorRatio").f;
+				tankInfo.engineRatio = json[i].GetField("engineRatio").f;
 
 				JSONObject minO = json[i].GetField("min");
 				// If "min" or "max" is absent, that field keeps its default value and scaling for
@@ -65,7 +65,7 @@ public class DataManager : Singleton<DataManager> {
 					data.maxSpeed = minO.GetField("maxSpeed").f;
 					data.brake = minO.GetField("brake").f;
 					data.cooldown = minO.GetField("cooldown").f;
-					novel.min = data;
+					tankInfo.min = data;
 				}
 
 				JSONObject maxO = json[i].GetField("max");
@@ -78,9 +78,9 @@ public class DataManager : Singleton<DataManager> {
 					data.maxSpeed = maxO.GetField("maxSpeed").f;
 					data.brake = maxO.GetField("brake").f;
 					data.cooldown = maxO.GetField("cooldown").f;
-					novel.max = data;
+					tankInfo.max = data;
 				}
-				listTankInfo.Add(novel);
+				listTankInfo.Add(tankInfo);
 			}
 		}
 
@@ -92,8 +92,8 @@ public class DataManager : Singleton<DataManager> {
 	[ContextMenu("LoadEnemies")]
 	public void LoadEnemies()
 	{
-		TextAsset tmp = Resources.Load("Enemies") as TextAsset;
-		JSONObject jsonObject = new JSONObject(tmp.text);
+		TextAsset textAsset = Resources.Load("Enemies") as TextAsset;
+		JSONObject jsonObject = new JSONObject(textAsset.text);
 
 		JSONObject json = jsonObject.GetField("enemies");
 		if (json != null)
@@ -107,10 +107,10 @@ public class DataManager : Singleton<DataManager> {
 			// GetEnemyTankData indexes this list by enum value minus 10.
 			for (int i = 0; i < json.Count; i++)
 			{
-				TankInfo novel = new TankInfo();
+				TankInfo tankInfo = new TankInfo();
 
-				novel.name = json[i].GetField("name").str;
-				novel.description = json[i].GetField("description").str;
+				tankInfo.name = json[i].GetField("name").str;
+				tankInfo.description = json[i].GetField("description").str;
 
 				JSONObject minO = json[i].GetField("min");
 				if (minO)
@@ -122,7 +122,7 @@ public class DataManager : Singleton<DataManager> {
 					data.maxSpeed = minO.GetField("maxSpeed").f;
 					data.brake = minO.GetField("brake").f;
 					data.cooldown = minO.GetField("cooldown").f;
-					novel.min = data;
+					tankInfo.min = data;
 				}
 
 				JSONObject maxO = json[i].GetField("max");
@@ -135,9 +135,9 @@ public class DataManager : Singleton<DataManager> {
 					data.maxSpeed = maxO.GetField("maxSpeed").f;
 					data.brake = maxO.GetField("brake").f;
 					data.cooldown = maxO.GetField("cooldown").f;
-					novel.max = data;
+					tankInfo.max = data;
 				}
-				listEnemiesInfo.Add(novel);
+				listEnemiesInfo.Add(tankInfo);
 			}
 		}
 
@@ -147,8 +147,8 @@ public class DataManager : Singleton<DataManager> {
 	[ContextMenu("LoadBossData")]
 	public void LoadBossData()
 	{
-		TextAsset tmp = Resources.Load("Bosses") as TextAsset;
-		JSONObject jsonObject = new JSONObject(tmp.text);
+		TextAsset textAsset = Resources.Load("Bosses") as TextAsset;
+		JSONObject jsonObject = new JSONObject(textAsset.text);
 
 		JSONObject json = jsonObject.GetField("bosses");
 
@@ -164,10 +164,10 @@ public class DataManager : Singleton<DataManager> {
 			// indexes this list by enum value minus 30.
 			for (int i = 0; i < json.Count; i++)
 			{
-				TankInfo novel = new TankInfo();
+				TankInfo tankInfo = new TankInfo();
 
-				novel.name = json[i].GetField("name").str;
-				novel.description = json[i].GetField("description").str;
+				tankInfo.name = json[i].GetField("name").str;
+				tankInfo.description = json[i].GetField("description").str;
 
 				JSONObject minO = json[i].GetField("min");
 				if (minO)
@@ -179,7 +179,7 @@ public class DataManager : Singleton<DataManager> {
 					data.maxSpeed = minO.GetField("maxSpeed").f;
 					data.brake = minO.GetField("brake").f;
 					data.cooldown = minO.GetField("cooldown").f;
-					novel.min = data;
+					tankInfo.min = data;
 				}
 
 				JSONObject maxO = json[i].GetField("max");
@@ -192,9 +192,9 @@ public class DataManager : Singleton<DataManager> {
 					data.maxSpeed = maxO.GetField("maxSpeed").f;
 					data.brake = maxO.GetField("brake").f;
 					data.cooldown = maxO.GetField("cooldown").f;
-					novel.max = data;
+					tankInfo.max = data;
 				}
-				listBossInfo.Add(novel);
+				listBossInfo.Add(tankInfo);
 			}
 		}
 

@@ -409,7 +409,7 @@ public class GameManager : Singleton<GameManager>
         //Load enemy
         needSpawnEnemy = false;
         float spawnX = player.transform.position.x + 30;
-        StartCoroutine(new SpawEnemyRoutine(this, spawnX));
+        StartCoroutine(new SpawnEnemyRoutine(this, spawnX));
         ResetRock();
     }
 
@@ -571,7 +571,7 @@ public class GameManager : Singleton<GameManager>
     /// Spreads one level of enemies over several frames, one wave per MoveNext, then places coins
     /// and finishes.
     /// </summary>
-    public class SpawEnemyRoutine : IEnumerator
+    public class SpawnEnemyRoutine : IEnumerator
     {
         private GameManager m_Game;
         private float m_StartX;
@@ -580,7 +580,7 @@ public class GameManager : Singleton<GameManager>
         private int m_QuantityEnemy;
         private RaycastHit2D[] m_RaycastHit;
 
-        public SpawEnemyRoutine(GameManager gameManager, float startX)
+        public SpawnEnemyRoutine(GameManager gameManager, float startX)
         {
             m_Game = gameManager;
             m_StartX = startX;

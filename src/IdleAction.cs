@@ -4,7 +4,7 @@ using UnityStandardAssets.CrossPlatformInput;
 
 public class IdleAction : FSMAction
 {
-	private Enemy m_Vehice;
+	private Enemy m_Vehicle;
 
 	public IdleAction(FSMState owner) : base(owner)
 	{
@@ -12,21 +12,21 @@ public class IdleAction : FSMAction
 
 	public void Init(Enemy vehicle)
 	{
-		m_Vehice = vehicle;
+		m_Vehicle = vehicle;
 	}
 
 	public override void OnEnter()
 	{
-		m_Vehice.SetSpeed(0);
+		m_Vehicle.SetSpeed(0);
 	}
 
 	public override void OnUpdate()
 	{
 		var player = Singleton<GameManager>.Instance.player;
-		var distance = Vector2.Distance(m_Vehice.transform.position, player.transform.position);
+		var distance = Vector2.Distance(m_Vehicle.transform.position, player.transform.position);
 
 		// The enemy wakes once the player is within eyeRange.
-		if (distance < m_Vehice.eyeRange)
+		if (distance < m_Vehicle.eyeRange)
 		{
 			GetOwner().SendEvent("ToLeft");
 		}

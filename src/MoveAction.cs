@@ -4,7 +4,7 @@ using UnityStandardAssets.CrossPlatformInput;
 
 public class MoveAction : FSMAction
 {
-	private Enemy m_Vehice;
+	private Enemy m_Vehicle;
 
 	private float m_Direction;
 
@@ -14,36 +14,36 @@ public class MoveAction : FSMAction
 
 	public void Init(Enemy vehicle,float direction)
 	{
-		m_Vehice = vehicle;
+		m_Vehicle = vehicle;
 		m_Direction = direction;
 	}
 
 	public override void OnEnter()
 	{
-		m_Vehice.SetSpeed(m_Vehice.motorSpeed * m_Direction);
+		m_Vehicle.SetSpeed(m_Vehicle.motorSpeed * m_Direction);
 	}
 
 	public override void OnUpdate()
 	{
 		var player = Singleton<GameManager>.Instance.player;
-		var distance = Vector2.Distance(m_Vehice.transform.position, player.transform.position);
+		var distance = Vector2.Distance(m_Vehicle.transform.position, player.transform.position);
 		// Within aim range, the enemy attacks when the predicted hit lands within targetSize, and
 		// reverses if moving left and closer than 8.
-		if (distance < m_Vehice.aimSettings.max) {
+		if (distance < m_Vehicle.aimSettings.max) {
             
-			var direction = -m_Vehice.cannon.right;
+			var direction = -m_Vehicle.cannon.right;
 
 			var angle = new Vector2 (direction.x, direction.y);
-			var sendVelocity = angle * m_Vehice.bulletData.speed;
+			var sendVelocity = angle * m_Vehicle.bulletData.speed;
 
-			float hitDistance = m_Vehice.PredictTrajectory (m_Vehice.bulletPos.position, sendVelocity);
+			float hitDistance = m_Vehicle.PredictTrajectory (m_Vehicle.bulletPos.position, sendVelocity);
 
-			if (Mathf.Abs (hitDistance) < m_Vehice.targetSize) {
+			if (Mathf.Abs (hitDistance) < m_Vehicle.targetSize) {
 				GetOwner ().SendEvent ("ToAttack");
 			} else if (IsMovingLeft () && distance < 8) {
 				GetOwner ().SendEvent ("ToRight");
 			}
-		} else if (!IsMovingLeft () && distance > m_Vehice.eyeRange) {
+		} else if (!IsMovingLeft () && distance > m_Vehicle.eyeRange) {
 			GetOwner ().SendEvent ("ToLeft");
 		}
 	}

@@ -54,7 +54,7 @@ public class ScrollingScript : MonoBehaviour
             return;
         }
 
-        Vector2 deathPos = cameraIngame.transform.position - m_LastCameraPos;
+        Vector2 deltaPos = cameraIngame.transform.position - m_LastCameraPos;
         m_LastCameraPos = cameraIngame.transform.position;
 
         Vector2 movement = new Vector2(
@@ -62,7 +62,7 @@ public class ScrollingScript : MonoBehaviour
           speed.y * direction.y);
 
         movement *= Time.deltaTime;
-        movement = -deathPos;
+        movement = -deltaPos;
         movement.Scale(speedScale);
         // Translate works in local space, so a rotated object moves along its own axes.
         transform.Translate(movement);

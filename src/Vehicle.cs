@@ -254,7 +254,7 @@ public class Vehicle : MonoBehaviour
         }
     }
 
-    public void ShootBullet(Quaternion addAngle, bool recoil = true, bool setOWer = true)
+    public void ShootBullet(Quaternion addAngle, bool recoil = true, bool setOwner = true)
     {
         Singleton<SoundManager>.Instance.PlaySfx(SoundType.ShootCannon);
         // Enemy tanks face left, so their firing and recoil directions are mirrored.
@@ -265,7 +265,7 @@ public class Vehicle : MonoBehaviour
         var bullet = PathologicalGames.PoolManager.Pools["Objects"].Spawn(bulletName).GetComponent<Bullet>();
         bullet.gameObject.SetActive(true);
         // The owner is set before Launch, so hits from this shell can be credited to this tank.
-        if (setOWer) bullet.SetOwer(this);
+        if (setOwner) bullet.SetOwner(this);
 
         bullet.Launch(bulletPos.position, cannon.rotation, direction, bulletData, addAngle);
 
@@ -1054,8 +1054,8 @@ public class Vehicle : MonoBehaviour
         for (int i = 0; i < joints.Length; i++)
         {
             // Every joint needs a connected body, or this throws.
-            var wheelRb = joints[i].connectedBody.transform;
-            joints[i].anchor = new Vector2(wheelRb.localPosition.x, wheelRb.localPosition.y);
+            var wheel = joints[i].connectedBody.transform;
+            joints[i].anchor = new Vector2(wheel.localPosition.x, wheel.localPosition.y);
             joints[i].breakForce = breakForce;
             joints[i].breakTorque = breakTorque;
 

@@ -7,17 +7,17 @@ namespace ScreenMgr
     {
         public override void OnAnimationIn()
         {
-            var rectTranform = this.transform.GetChild(0).GetComponent<RectTransform>();
+            var rectTransform = this.transform.GetChild(0).GetComponent<RectTransform>();
             // The first child starts 800 units above its anchor and slides down to 0. Ignoring
             // time scale lets it run while the game is paused.
-            rectTranform.anchoredPosition = new Vector2(0, 800);
-            LeanTween.moveY(rectTranform, 0, 0.3f).setEase(LeanTweenType.easeOutCirc).setIgnoreTimeScale(true).setOnComplete(OnAnimationInEnd);
+            rectTransform.anchoredPosition = new Vector2(0, 800);
+            LeanTween.moveY(rectTransform, 0, 0.3f).setEase(LeanTweenType.easeOutCirc).setIgnoreTimeScale(true).setOnComplete(OnAnimationInEnd);
         }
 
         public override void OnAnimationOut()
         {
-            var rectTranform = this.transform.GetChild(0).GetComponent<RectTransform>();
-            LeanTween.moveY(rectTranform,800, 0.3f).setEase(LeanTweenType.easeOutCubic).setIgnoreTimeScale(true).setOnComplete(OnAnimationOutEnd);
+            var rectTransform = this.transform.GetChild(0).GetComponent<RectTransform>();
+            LeanTween.moveY(rectTransform,800, 0.3f).setEase(LeanTweenType.easeOutCubic).setIgnoreTimeScale(true).setOnComplete(OnAnimationOutEnd);
         }
     }
 }
