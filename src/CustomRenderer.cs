@@ -33,15 +33,6 @@ public class CustomRenderer : MonoBehaviour
         m_TexCoords.Clear();
         m_Points.Clear();
 
-        float xPosition, yPosition;
-        xPosition = customMesh.transform.position.x;
-        yPosition = customMesh.transform.position.y;
-
-
-        float x = xPosition;
-        float y = yPosition;
-        float totalWidth = 0;
-
         // Each keypoint is a point where the shape changes
         for (int i = 0; i < customMesh.sequence.keypoints.Count; i++)
         {
@@ -58,14 +49,13 @@ public class CustomRenderer : MonoBehaviour
             float startX = key.startPoint.x;
             float startY = key.startPoint.y;
 
-            float segmentX = 0, segmentY = 0, oldSegmentY = 0;
+            float segmentX = 0, segmentY = 0;
 
             // Each segment is a small piece of the keypoint, responsible for edges interpolation
             for (int s = 0; s < numSegments; s++)
             {
                 segmentX = startX + s * vertexSegment;
                 segmentY = Utilities.EaseCurve(key.shape, startY, keyHeight, s, numSegments);
-                oldSegmentY = segmentY;
                 //Add top vertex
                 m_Vertices.Add(new Vector3(segmentX, segmentY, 0f));
                 // u follows world x so the texture repeats every uvScale.x units; v is 0 at the
@@ -77,7 +67,7 @@ public class CustomRenderer : MonoBehaviour
                 m_TexCoords.Add(new Vector2(segmentX / uvScale.x, 1));
 
                 // The collider runs groundOffset below the visible surface.
-                m_Points.Add(new Vector2(segmentX, oldSegmentY - groundOffset));
+                m_Points.Add(new Vector2(segmentX, segmentY - groundOffset));
             }
             // A closing column at the keypoint's end; the next keypoint starts its own column, so
             // touching keypoints share an x.
@@ -90,8 +80,6 @@ public class CustomRenderer : MonoBehaviour
             m_TexCoords.Add(new Vector2(segmentX / uvScale.x, 1));
 
             m_Points.Add(new Vector2(segmentX, segmentY - groundOffset));
-
-            totalWidth += key.width;
         }
 
         //Add triangles
@@ -107,15 +95,15 @@ public class CustomRenderer : MonoBehaviour
             m_Triangles.Add(i + 3);
         }
 
-        MeshFilter m = GetComponent<MeshFilter>();
+        MeshFilter meshFilter = GetComponent<MeshFilter>();
         // Edits sharedMesh, so every object using this mesh asset changes; a mesh must already be
         // assigned.
-        Mesh msh = m.sharedMesh;
-        msh.Clear();
-        msh.vertices = m_Vertices.ToArray();
-        msh.triangles = m_Triangles.ToArray();
-        msh.uv = m_TexCoords.ToArray();
-        msh.RecalculateNormals();
+        Mesh mesh = meshFilter.sharedMesh;
+        mesh.Clear();
+        mesh.vertices = m_Vertices.ToArray();
+        mesh.triangles = m_Triangles.ToArray();
+        mesh.uv = m_TexCoords.ToArray();
+        mesh.RecalculateNormals();
 
         GenerateMeshCollider();
     }

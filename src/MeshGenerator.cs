@@ -34,7 +34,7 @@ public class MeshGenerator : MonoBehaviour
     public void DrawMesh(int startIndex, int endIndex)
 	{
         lastMesh = true;
-        var meshMinY = Singleton<TerrainManager>.Instance.meshHeight;
+        var meshHeight = Singleton<TerrainManager>.Instance.meshHeight;
 
         m_Triangles.Clear();
         m_Vertices.Clear();
@@ -42,65 +42,61 @@ public class MeshGenerator : MonoBehaviour
         m_Points.Clear();
         for (int i = startIndex; i <= endIndex; i++) {
 			var keypoint = Singleton<TerrainManager>.Instance.keypoints [i];
-			var finalX = keypoint.width;
-			var finalY = keypoint.height;
+			var width = keypoint.width;
+			var height = keypoint.height;
 
 			var vertexSegment = keypoint.vertexSegment;
 			// Samples every vertexSegment units. For example, width 10 with segment 3 gives 4
 			// samples at 0, 3, 6 and 9, and the end sample at 10 is added below. vertexSegment
 			// must be positive.
-			var vertexCount = Mathf.CeilToInt (finalX / vertexSegment);
+			var vertexCount = Mathf.CeilToInt (width / vertexSegment);
 
-            var currentX = keypoint.startPoint.x;
-            var currentY = keypoint.startPoint.y;
+            var startX = keypoint.startPoint.x;
+            var startY = keypoint.startPoint.y;
 
-            var secondCurrentX = 0f;
-            var secondCurrentY = 0f;
-            var beforeCurrentY = 0f;
+            var segmentX = 0f;
+            var segmentY = 0f;
 
             for (int n = 0; n < vertexCount; n++)
             {
-                secondCurrentX = currentX + n * vertexSegment;
+                segmentX = startX + n * vertexSegment;
 
-				secondCurrentY = Utilities.EaseCurve (keypoint.shape, currentY, finalY, n, vertexCount);
-
-                beforeCurrentY = secondCurrentY;
+				segmentY = Utilities.EaseCurve (keypoint.shape, startY, height, n, vertexCount);
 
                 // Each sample adds a top vertex (v = 0) and a bottom vertex meshHeight below it (v
                 // = 1). Top and bottom pairs are what the triangle loop relies on.
-                m_Vertices.Add(new Vector3(secondCurrentX, secondCurrentY, 0));		
-				m_TexCoords.Add(new Vector2(secondCurrentX / uvScale.x,0));
+                m_Vertices.Add(new Vector3(segmentX, segmentY, 0));		
+				m_TexCoords.Add(new Vector2(segmentX / uvScale.x,0));
 
-                m_Vertices.Add(new Vector3(secondCurrentX, secondCurrentY- meshMinY, 0));
-                m_TexCoords.Add(new Vector2(secondCurrentX / uvScale.x, 1));
+                m_Vertices.Add(new Vector3(segmentX, segmentY- meshHeight, 0));
+                m_TexCoords.Add(new Vector2(segmentX / uvScale.x, 1));
 
 
-                m_Points.Add(new Vector2(secondCurrentX, beforeCurrentY- Singleton<TerrainManager>.Instance.colliderOffset));
+                m_Points.Add(new Vector2(segmentX, segmentY- Singleton<TerrainManager>.Instance.colliderOffset));
             }
 
 			// Forces a sample at the exact end so neighbouring keypoints meet even when width is
 			// not a multiple of vertexSegment. The next keypoint's first sample shares this x,
 			// giving a zero-width quad.
-			secondCurrentX = currentX + finalX;
-			secondCurrentY = Utilities.EaseCurve (keypoint.shape, currentY, finalY, vertexCount, vertexCount);
+			segmentX = startX + width;
+			segmentY = Utilities.EaseCurve (keypoint.shape, startY, height, vertexCount, vertexCount);
 
-            m_Vertices.Add(new Vector3(secondCurrentX, secondCurrentY, 0));
-            m_TexCoords.Add(new Vector2(secondCurrentX / uvScale.x, 0));
+            m_Vertices.Add(new Vector3(segmentX, segmentY, 0));
+            m_TexCoords.Add(new Vector2(segmentX / uvScale.x, 0));
 
 
-            m_Vertices.Add(new Vector3(secondCurrentX, secondCurrentY - meshMinY, 0));
-            m_TexCoords.Add(new Vector2(secondCurrentX / uvScale.x,1));               
+            m_Vertices.Add(new Vector3(segmentX, segmentY - meshHeight, 0));
+            m_TexCoords.Add(new Vector2(segmentX / uvScale.x,1));               
 
-            m_Points.Add(new Vector2(secondCurrentX, secondCurrentY-Singleton<TerrainManager>.Instance.colliderOffset));
+            m_Points.Add(new Vector2(segmentX, segmentY-Singleton<TerrainManager>.Instance.colliderOffset));
 
             // Last Vertex cua doan Mesh nay
-            Singleton<TerrainManager>.Instance.lastGenerateVertex= new Vector3(secondCurrentX, secondCurrentY, 0);
+            Singleton<TerrainManager>.Instance.lastGenerateVertex= new Vector3(segmentX, segmentY, 0);
         }
 
-		int m_VertLength = m_Vertices.Count;
         // Each step of 2 joins pair (i, i+1) to pair (i+2, i+3) with two triangles. Stopping at
         // Count - 3 keeps i+3 in range.
-        for (int i = 0; i < m_VertLength - 3; i += 2)
+        for (int i = 0; i < m_Vertices.Count - 3; i += 2)
         {
 			m_Triangles.Add(i);
 			m_Triangles.Add(i + 2);
