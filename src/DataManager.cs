@@ -219,24 +219,24 @@ public class DataManager : Singleton<DataManager> {
 		var data = Singleton<Profile>.Instance.GetUpgradeData(tankIndex);
 		// Each upgrade level is scaled against 15 steps for the player but against 5 steps for
 		// enemies and bosses below.
-		return tankInfo.GetStep(data.gunLevel, data.armorLevel, data.engineLevel, 15);
+		return tankInfo.GetStep(data.gunLevel, data.armorLevel, data.engineLevel, GameSettings.MAX_PLAYER_LEVEL);
 	}
 
 	public TankInfo.TankData GetEnemyTankData(VehicleType enemyType, int level)
 	{
 		// Enemy VehicleType values are expected to start at 10, so 10 maps to index 0 and 12 maps
 		// to index 2.
-		var enemyTypeIndex = (int)enemyType - 10;
+		var enemyTypeIndex = (int)enemyType - (int)VehicleType.Enemy1;
 		var tankInfo = listEnemiesInfo[enemyTypeIndex];
-		return tankInfo.GetStep(level, level, level, 5);
+		return tankInfo.GetStep(level, level, level, GameSettings.MAX_ENEMY_LEVEL);
 	}
 
 	public TankInfo.TankData GetBossData(VehicleType enemyType, int level)
 	{
 		// Boss VehicleType values are expected to start at 30, so 30 maps to index 0.
-		var index = (int)enemyType - 30;
+		var index = (int)enemyType - (int)VehicleType.MineEnemy1;
 		var tankInfo = listBossInfo[index];
-		return tankInfo.GetStep(level, level, level, 5);
+		return tankInfo.GetStep(level, level, level, GameSettings.MAX_ENEMY_LEVEL);
 	}
 
 	/// <summary>

@@ -190,7 +190,7 @@ public class Enemy : Vehicle
                 pos += Vector2.up;
             }
 
-            PathologicalGames.PoolManager.Pools["Objects"].Spawn(poolName, pos, rotation);
+            PathologicalGames.PoolManager.Pools[Constant.POOL_OBJECTS].Spawn(poolName, pos, rotation);
         }
     }
     

@@ -337,7 +337,7 @@ public class GameManager : Singleton<GameManager>
     public int CalculateEnemyLevel()
     {
         // Enemy and boss stat level is capped at 5.
-        int res = Mathf.Clamp(currentLevel, 0, 5);
+        int res = Mathf.Clamp(currentLevel, 0, GameSettings.MAX_ENEMY_LEVEL);
         return res;
     }
 
@@ -656,7 +656,7 @@ public class GameManager : Singleton<GameManager>
                 float x = startX + i * m_Game.coinSpacing;
                 float y = TerrainManager.GetTerrainHeight(x) + 1.0f;
 				
-                Transform coin = PoolManager.Pools["Objects"].Spawn("Coin");
+                Transform coin = PoolManager.Pools[Constant.POOL_OBJECTS].Spawn("Coin");
                 coin.position = new Vector3(x,y,0);
 				
             }

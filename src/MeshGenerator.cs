@@ -22,7 +22,7 @@ public class MeshGenerator : MonoBehaviour
     void Start()
     {
         MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
-        meshRenderer.sortingLayerName = "Game";
+        meshRenderer.sortingLayerName = Constant.SORTING_LAYER_GAME;
         meshRenderer.sortingOrder = 0;
     }
 

@@ -355,8 +355,8 @@ public class Profile : Singleton<Profile>
     private void LoadMapData()
     {
         // Three map slots; ids outside 0 to 2 throw in UnlockMap.
-        m_MapsData = new int[3];
-        for (int i = 0; i < 3; i++)
+        m_MapsData = new int[GameSettings.NUM_MAP];
+        for (int i = 0; i < GameSettings.NUM_MAP; i++)
         {
             m_MapsData[i] = PlayerPrefs.GetInt(KEY_PREFIX_MAP + i);
         }
@@ -386,8 +386,8 @@ public class Profile : Singleton<Profile>
     private void LoadVehicleData()
     {
         // Five vehicle slots, with vehicle 0 always unlocked, as for maps.
-        m_VehiclesData = new int[5];
-        for (int i = 0; i < 5; i++)
+        m_VehiclesData = new int[GameSettings.NUM_VEHICLE];
+        for (int i = 0; i < GameSettings.NUM_VEHICLE; i++)
         {
             m_VehiclesData[i] = PlayerPrefs.GetInt(KEY_PREFIX_TANK + i);
         }
@@ -416,10 +416,10 @@ public class Profile : Singleton<Profile>
     {
         if (m_ListUpgradeData == null)
         {
-            m_ListUpgradeData = new UpgradeData[5];
+            m_ListUpgradeData = new UpgradeData[GameSettings.NUM_VEHICLE];
         }
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameSettings.NUM_VEHICLE; i++)
         {
             m_ListUpgradeData[i].gunLevel = PlayerPrefs.GetInt(KEY_PREFIX_TANK_GUN + i);
             m_ListUpgradeData[i].armorLevel = PlayerPrefs.GetInt(KEY_PREFIX_TANK_ARMOR + i);

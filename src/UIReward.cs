@@ -8,7 +8,7 @@ public class UIReward : MonoBehaviour
     private void OnEnable()
     {
         // The shown amount must match the 100 granted in OnWatchVideoCompleted.
-        txtCoinReward.text = 100.ToString();
+        txtCoinReward.text = GameSettings.COIN_REWARD.ToString();
         UnityAdsManager.onWatchVideoCompleted += OnWatchVideoCompleted;
     }
 
@@ -47,8 +47,8 @@ public class UIReward : MonoBehaviour
         Debug.Log("OnWatchVideoCompleted " + value);
         if(value)
         {
-            Singleton<Profile>.Instance.AddCoins(100);
-            Singleton<UIManager>.Instance.ShowPopup("Congrats","You got " + 100 + " coins!",
+            Singleton<Profile>.Instance.AddCoins(GameSettings.COIN_REWARD);
+            Singleton<UIManager>.Instance.ShowPopup("Congrats","You got " + GameSettings.COIN_REWARD + " coins!",
                                 "OK", 0);
         }
         else

@@ -50,7 +50,7 @@ public class Upgrade : MonoBehaviour {
     /// Must match the number of carousel entries, vehicles and tankNames. Needs at least 2, since
     /// Update divides by tankNum - 1.
     /// </summary>
-    public int tankNum = 5;
+    public int tankNum = GameSettings.NUM_VEHICLE;
 
     [Header("Effects")]
     public ParticleSystem fxUpgrade;
@@ -220,31 +220,31 @@ public class Upgrade : MonoBehaviour {
 		
     	// Stored levels are shown one higher and capped: 0 shows 1/15, and both 14 and 15 show
     	// 15/15.
-    	txtLevelGun.text = LevelDisplay(upgradeData.gunLevel) + "/" + 15;
-		txtLevelArmor.text = LevelDisplay(upgradeData.armorLevel) + "/" + 15;
-		txtLevelEngine.text = LevelDisplay(upgradeData.engineLevel) + "/" + 15;
+    	txtLevelGun.text = LevelDisplay(upgradeData.gunLevel) + "/" + GameSettings.MAX_PLAYER_LEVEL;
+		txtLevelArmor.text = LevelDisplay(upgradeData.armorLevel) + "/" + GameSettings.MAX_PLAYER_LEVEL;
+		txtLevelEngine.text = LevelDisplay(upgradeData.engineLevel) + "/" + GameSettings.MAX_PLAYER_LEVEL;
 
         txtCostUpgradeGun.text = costUpGun.ToString();
 		txtCostUpgradeArmor.text = costUpArmor.ToString();
 		txtCostUpgradeEngine.text = costUpEngine.ToString();
         txtCostMaxAll.text = Singleton<DataManager>.Instance.GetCostUpgradeAll().ToString();
 		// This only hides buttons. Showing them again is left to RefreshTankDetailsBoard.
-		if(upgradeData.gunLevel >= 15)
+		if(upgradeData.gunLevel >= GameSettings.MAX_PLAYER_LEVEL)
 		{
 			btnUpgradeGun.gameObject.SetActive(false);
 		}
 
-		if(upgradeData.armorLevel >= 15)
+		if(upgradeData.armorLevel >= GameSettings.MAX_PLAYER_LEVEL)
 		{
 			btnUpgradeArmor.gameObject.SetActive(false);
 		}
 
-		if(upgradeData.engineLevel >= 15)
+		if(upgradeData.engineLevel >= GameSettings.MAX_PLAYER_LEVEL)
 		{
 			btnUpgradeEngine.gameObject.SetActive(false);
 		}
 
-        if(upgradeData.gunLevel >= 15 && upgradeData.armorLevel >= 15 && upgradeData.engineLevel >= 15)
+        if(upgradeData.gunLevel >= GameSettings.MAX_PLAYER_LEVEL && upgradeData.armorLevel >= GameSettings.MAX_PLAYER_LEVEL && upgradeData.engineLevel >= GameSettings.MAX_PLAYER_LEVEL)
         {
             btnMaxAll.gameObject.SetActive(false);
         }
@@ -257,7 +257,7 @@ public class Upgrade : MonoBehaviour {
     private int LevelDisplay(int level)
     {
     	// 0 → 1, 14 → 15, 15 → 15.
-    	return (level + 1) >= 15 ? 15 : (level + 1);
+    	return (level + 1) >= GameSettings.MAX_PLAYER_LEVEL ? GameSettings.MAX_PLAYER_LEVEL : (level + 1);
     }
 	public void PreviousTank()
 	{
@@ -428,9 +428,9 @@ public class Upgrade : MonoBehaviour {
             //==========Upgrade Vehicle=============//
 	    	UpgradeData upgradeData = Singleton<Profile>.Instance.GetUpgradeData(tankIndex);
             
-            upgradeData.gunLevel = 15;
-            upgradeData.armorLevel = 15;
-            upgradeData.engineLevel = 15;
+            upgradeData.gunLevel = GameSettings.MAX_PLAYER_LEVEL;
+            upgradeData.armorLevel = GameSettings.MAX_PLAYER_LEVEL;
+            upgradeData.engineLevel = GameSettings.MAX_PLAYER_LEVEL;
 
 	    	Singleton<Profile>.Instance.SaveUpgradeVehicle(tankIndex, upgradeData);
 	    	
@@ -438,7 +438,7 @@ public class Upgrade : MonoBehaviour {
 	    	RefreshUpgradeBoard();
 
             // Always logged as level 15.
-            Singleton<FBAnalytics>.Instance.OnUpgrade("UpgradeAll", 15);
+            Singleton<FBAnalytics>.Instance.OnUpgrade("UpgradeAll", GameSettings.MAX_PLAYER_LEVEL);
 
             Singleton<SoundManager>.Instance.PlaySfx(SoundType.UpgradeAll);
 	    	PlayFxUpgrade();

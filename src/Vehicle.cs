@@ -262,7 +262,7 @@ public class Vehicle : MonoBehaviour
         var horizontalDir = isEnemy ? -turret.transform.right : turret.transform.right;
         var bulletName = GetBulletName();
 
-        var bullet = PathologicalGames.PoolManager.Pools["Objects"].Spawn(bulletName).GetComponent<Bullet>();
+        var bullet = PoolManager.Pools[Constant.POOL_OBJECTS].Spawn(bulletName).GetComponent<Bullet>();
         bullet.gameObject.SetActive(true);
         // The owner is set before Launch, so hits from this shell can be credited to this tank.
         if (setOwner) bullet.SetOwner(this);
@@ -324,12 +324,12 @@ public class Vehicle : MonoBehaviour
     /// </summary>
     protected string GetBulletName()
     {
-        var name = "Bullet";
+        var name = Constant.PREFAB_BULLET;
         switch (bulletType)
         {
             case Bullet.Type.Cannon:
             case Bullet.Type.Grenade:
-                name = "Bullet";
+                name = Constant.PREFAB_BULLET;
                 break;
 
             case Bullet.Type.Missile:
@@ -920,7 +920,7 @@ public class Vehicle : MonoBehaviour
 
         var explosionName = IsBoss() ? "Explosion2" : "Explosion";
 
-        var explosion = PoolManager.Pools["Objects"].Spawn(explosionName);
+        var explosion = PoolManager.Pools[Constant.POOL_OBJECTS].Spawn(explosionName);
         explosion.position = transform.position;
 
         explosion.rotation = Quaternion.Euler(new Vector3(-90, 0, 0));
@@ -992,7 +992,7 @@ public class Vehicle : MonoBehaviour
     {
         yield return new WaitForSeconds(waitTime);
         var effectName = IsBoss() ? "Flame2" : "Flame";
-        var flame = PoolManager.Pools["Objects"].Spawn(effectName);
+        var flame = PoolManager.Pools[Constant.POOL_OBJECTS].Spawn(effectName);
         flame.position = pos;
         flame.rotation = Quaternion.Euler(new Vector3(-90, 0, 0));
     }
