@@ -337,22 +337,14 @@ public class GameManager : Singleton<GameManager>
     public int CalculateEnemyLevel()
     {
         // Enemy and boss stat level is capped at 5.
-        int res = Mathf.Clamp(currentLevel, 0, GameSettings.MAX_ENEMY_LEVEL);
-        return res;
+        return Mathf.Clamp(currentLevel, 0, GameSettings.MAX_ENEMY_LEVEL);
     }
 
     public void SpawnPlayer(Vector2 pos)
     {
         int tankIndex = Singleton<Profile>.Instance.CurrentVehicle;
-        var playerGO = Instantiate(prefabVehicles[tankIndex], pos, Quaternion.identity) as GameObject;
+        var playerGO = Instantiate(prefabVehicles[tankIndex], pos, Quaternion.identity);
 
-        int layerMask = 1 << LayerMask.NameToLayer("Terrain");
-        RaycastHit2D[] hits = new RaycastHit2D[1];
-        int count = Physics2D.RaycastNonAlloc(pos, Vector2.down, hits, 100, layerMask);
-        if(count > 0){
-            Quaternion rot = Quaternion.FromToRotation(Vector3.up, hits[0].normal);
-        }
-      
         player = playerGO.GetComponent<Vehicle>();
         
         // Stats come from the selected vehicle's upgrade levels, so the prefab index and the data
@@ -386,7 +378,7 @@ public class GameManager : Singleton<GameManager>
           
             // Raised 0.3 units along the slope normal so the boss does not spawn inside the
             // ground.
-            var boss = Instantiate(prefabBoss[bossIndex], spawnPoint + 0.3f*normal, rot) as GameObject;
+            var boss = Instantiate(prefabBoss[bossIndex], spawnPoint + 0.3f*normal, rot);
             boss.GetComponent<Enemy>().InitData(CalculateEnemyLevel());
             
             // The camera follows the boss until BossIntro returns it to the player.
@@ -422,7 +414,6 @@ public class GameManager : Singleton<GameManager>
             int count = Physics2D.RaycastNonAlloc(new Vector3(player.transform.position.x - 15, 20, 0), Vector2.down, hits, 100, layerMask);
             if (count > 0)
             {
-                Quaternion rot = Quaternion.FromToRotation(Vector3.up, hits[0].normal);
                 rock.position = hits[0].point;
             }
         
@@ -631,7 +622,7 @@ public class GameManager : Singleton<GameManager>
                         Vector2 normal = m_RaycastHit[0].normal;
                         Quaternion rot = Quaternion.FromToRotation(Vector3.up, normal);
                       
-                        var enemy = Instantiate(m_Game.RandomEnemy(), spawnPoint + 1.0f * normal, rot) as GameObject;
+                        var enemy = Instantiate(m_Game.RandomEnemy(), spawnPoint + 1.0f * normal, rot);
                         enemy.GetComponent<Enemy>().InitData(m_Game.CalculateEnemyLevel());
 
                         m_CurrentX += m_Game.enemyWaveSpacing.random;

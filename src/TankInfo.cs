@@ -33,12 +33,12 @@ public class TankInfo
     public    TankData      GetStep(int damageLevel, int armorLevel, int engineLevel, int maxLevel)
     {
         var step      = new TankData();
-        step.damage   = Mathf.Lerp(min.damage, max.damage, (float)damageLevel /  (float)maxLevel);
-        step.cooldown = Mathf.Lerp(min.cooldown, max.cooldown, (float)damageLevel /  (float)maxLevel);
-        step.health   = Mathf.Lerp(min.health, max.health, (float)armorLevel /  (float)maxLevel);
-        step.acceleration= Mathf.Lerp(min.acceleration, max.acceleration, (float)engineLevel /  (float)maxLevel);
-        step.maxSpeed = Mathf.Lerp(min.maxSpeed, max.maxSpeed, (float)engineLevel /  (float)maxLevel);
-        step.brake    = Mathf.Lerp(min.brake, max.brake, (float)engineLevel /  (float)maxLevel);
+        step.damage   = Mathf.Lerp(min.damage, max.damage, (float)damageLevel /  maxLevel);
+        step.cooldown = Mathf.Lerp(min.cooldown, max.cooldown, (float)damageLevel /  maxLevel);
+        step.health   = Mathf.Lerp(min.health, max.health, (float)armorLevel /  maxLevel);
+        step.acceleration= Mathf.Lerp(min.acceleration, max.acceleration, (float)engineLevel /  maxLevel);
+        step.maxSpeed = Mathf.Lerp(min.maxSpeed, max.maxSpeed, (float)engineLevel /  maxLevel);
+        step.brake    = Mathf.Lerp(min.brake, max.brake, (float)engineLevel /  maxLevel);
         return         step;
     }
 }

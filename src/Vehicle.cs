@@ -1087,7 +1087,7 @@ public class Vehicle : MonoBehaviour
 
     public void ActiveShoot()
     {
-        var isSmallBullet = bulletType == Bullet.Type.SmallBullet ? true : false;
+        var isSmallBullet = bulletType == Bullet.Type.SmallBullet;
         m_Skill.Active(isSmallBullet);
     }
 
