@@ -49,8 +49,8 @@ public class AttackAction : FSMAction
 		var distance = Vector2.Distance(m_Vehicle.transform.position, player.transform.position);
 		var direction = -m_Vehicle.cannon.right;
 
-		var angle = new Vector2(direction.x,direction.y);
-		var sendVelocity = angle * m_Vehicle.bulletData.speed;
+		var aimDirection = new Vector2(direction.x,direction.y);
+		var sendVelocity = aimDirection * m_Vehicle.bulletData.speed;
 
 		float hitDistance = m_Vehicle.PredictTrajectory(m_Vehicle.bulletPos.position, sendVelocity);
 		// When the shot predicted from the current cannon direction misses by more than

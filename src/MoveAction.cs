@@ -33,8 +33,8 @@ public class MoveAction : FSMAction
             
 			var direction = -m_Vehicle.cannon.right;
 
-			var angle = new Vector2 (direction.x, direction.y);
-			var sendVelocity = angle * m_Vehicle.bulletData.speed;
+			var aimDirection = new Vector2 (direction.x, direction.y);
+			var sendVelocity = aimDirection * m_Vehicle.bulletData.speed;
 
 			float hitDistance = m_Vehicle.PredictTrajectory (m_Vehicle.bulletPos.position, sendVelocity);
 

@@ -299,7 +299,7 @@ public class Upgrade : MonoBehaviour {
             Singleton<MainMenu>.Instance.ShowPopup("Not enough coins!",
                                 "You don't have enough coins.\n" +
                                 "Plz visit coins shop to get more.",
-                                "More Coins", 1);
+                                "More Coins", MainMenu.POPUP_MORE_COINS);
             
 
             Debug.Log("Out of money");
@@ -338,7 +338,7 @@ public class Upgrade : MonoBehaviour {
             Singleton<MainMenu>.Instance.ShowPopup("Not enough coins!",
                                 "Oh no! You don't have enough coins.\n" +
                                 "Plz visit coins shop to get more.",
-                                "More Coins", 1);
+                                "More Coins", MainMenu.POPUP_MORE_COINS);
             Debug.Log("Out of money");
         }
 	
@@ -372,7 +372,7 @@ public class Upgrade : MonoBehaviour {
             Singleton<MainMenu>.Instance.ShowPopup("Not enough coins!",
                                 "Oh no! You don't have enough coins.\n" +
                                 "Plz visit coins shop to get more.",
-                                "More Coins", 1);
+                                "More Coins", MainMenu.POPUP_MORE_COINS);
             Debug.Log("Out of money");
         }
 	
@@ -409,7 +409,7 @@ public class Upgrade : MonoBehaviour {
             Singleton<MainMenu>.Instance.ShowPopup("Not enough coins!",
                                 "Oh no! You don't have enough coins.\n" +
                                 "Plz visit coins shop to get more.",
-                                "More Coins", 1);
+                                "More Coins", MainMenu.POPUP_MORE_COINS);
             
             Debug.Log("Out of money");
         }
@@ -451,7 +451,7 @@ public class Upgrade : MonoBehaviour {
             Singleton<MainMenu>.Instance.ShowPopup("Not enough coins!",
                                 "Oh no! You don't have enough coins.\n" +
                                 "Plz visit coins shop to get more.",
-                                "More Coins", 1);
+                                "More Coins", MainMenu.POPUP_MORE_COINS);
             Debug.Log("Out of money");
         }
        
